@@ -172,7 +172,7 @@ namespace AcidRain
 
                 // The tent rectangle only matters on the exploration map, so the tent is not
                 // checked anywhere else.
-                if (StaticGameStates.mapState == MapStates.Exploring)    // Tent only exists when in exploration area
+                if (StaticGameStates.mapState == StaticGameStates.MapState.MainMap)    // Tent only exists when in exploration area
                 {
                     RaindAndTentCollision(i);   // Check Collisions between tent and acidRain
                 }

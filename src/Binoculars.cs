@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Engine;
 
 namespace AcidRain
 {
@@ -223,11 +222,11 @@ namespace AcidRain
             if (blink)
             {
                 spriteBatch.Draw(blankTexture, new Rectangle(0, 0, screenBounds.Width, eyeLidTopHeight),
-                                    new Color(0, 0, 0, alpha));
+                                    new Color(0, 0, 0, +alpha));
                 // The bottom lid starts at y 620 with a height of 100, so it covers the lowest 100
                 // rows of a 720 tall screen.
                 spriteBatch.Draw(blankTexture, new Rectangle(0, 620, screenBounds.Width, eyeLidBottomHeight),
-                    new Color(0, 0, 0, alpha));
+                    new Color(0, 0, 0, +alpha));
             }
 
             // Origin is the top-left corner, so the tilt pivots there while the sheet slides in

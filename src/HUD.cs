@@ -299,7 +299,7 @@ namespace AcidRain
             // The milk is turned about half a turn around the centre of its full 108-pixel source.
             // When ChangeMilkLevel shortens the source rectangle, the rows it drops end up at the
             // top of the jar, so the level sinks from above.
-            spriteBatch.Draw(HUDSheet, healthMilkPos, healthMilkSourceRect, new Color(milkColorR, milkColorG, milkColorB, 255), -3.14f, healthMilkOrigin, vaseScale, SpriteEffects.None, 0);
+            spriteBatch.Draw(HUDSheet, healthMilkPos, healthMilkSourceRect, new Color(milkColorR, milkColorG, milkColorB), -3.14f, healthMilkOrigin, vaseScale, SpriteEffects.None, 0);
             spriteBatch.Draw(HUDSheet, healthVasePos, new Rectangle(756, 0, 80, 140), Color.White, 0, new Vector2(40, 70), vaseScale, SpriteEffects.None, 0);
             #endregion
 

@@ -4,9 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
-using CFM.Gameplay.Objects;
-using CFGameEngine;
-using CFM;
 
 
 namespace AcidRain
@@ -615,7 +612,7 @@ namespace AcidRain
 
             // The fill is a dark blue-grey (48, 62, 82), not pure black. The alpha is cast to
             // byte, so only 0 to 255 is meaningful: 300 wraps to 44 and -1 to 255.
-            spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(48, 62, 82, (byte)alpha));
+            spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(48, 62, 82, +(byte)alpha));
 
             spriteBatch.End();
         }

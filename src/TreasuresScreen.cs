@@ -451,7 +451,7 @@ namespace AcidRain
                 // The shadow is offset 5 pixels down and right and drawn before the blank so the
                 // blank covers it.
                 spriteBatch.Draw(coinBlank, new Vector2(handShakeFinalPos.X + 5f, handShakeFinalPos.Y + 5f), null,
-                        new Color(0, 0, 0, (byte)alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
+                        new Color(0, 0, 0, alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.Draw(coinBlank, handShakeFinalPos, null,
                             new Color(255, 255, 255, TransitionAlpha), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.DrawString(font, handShakeLabel, new Vector2(handShakeFinalPos.X + 1f, handShakeFinalPos.Y + 2f),
@@ -463,7 +463,7 @@ namespace AcidRain
             if (!StaticGameVariables.TreasureHeart)
             {
                 spriteBatch.Draw(coinBlank, new Vector2(heartFinalPos.X + 5f, heartFinalPos.Y + 5f), null,
-                        new Color(0, 0, 0, (byte)alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
+                        new Color(0, 0, 0, alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.Draw(coinBlank, heartFinalPos, null,
                             new Color(255, 255, 255, TransitionAlpha), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.DrawString(font, heartLabel, new Vector2(heartFinalPos.X + 1f, heartFinalPos.Y + 2f),
@@ -475,7 +475,7 @@ namespace AcidRain
             if (!StaticGameVariables.TreasureMedical)
             {
                 spriteBatch.Draw(coinBlank, new Vector2(medicalFinalPos.X + 5f, medicalFinalPos.Y + 5f), null,
-                        new Color(0, 0, 0, (byte)alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
+                        new Color(0, 0, 0, alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.Draw(coinBlank, medicalFinalPos, null,
                             new Color(255, 255, 255, TransitionAlpha), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.DrawString(font, medicalLabel, new Vector2(medicalFinalPos.X + 1f, medicalFinalPos.Y + 2f),
@@ -487,7 +487,7 @@ namespace AcidRain
             if (!StaticGameVariables.TreasureInjuredChild)
             {
                 spriteBatch.Draw(coinBlank, new Vector2(injuredChildFinalPos.X + 5f, injuredChildFinalPos.Y + 5f), null,
-                        new Color(0, 0, 0, (byte)alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
+                        new Color(0, 0, 0, alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.Draw(coinBlank, injuredChildFinalPos, null,
                             new Color(255, 255, 255, TransitionAlpha), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.DrawString(font, injuredChildLabel, new Vector2(injuredChildFinalPos.X + 1f, injuredChildFinalPos.Y + 2f),
@@ -499,7 +499,7 @@ namespace AcidRain
             if (!StaticGameVariables.TreasureThroughDarkness)
             {
                 spriteBatch.Draw(coinBlank, new Vector2(throughDarknessFinalPos.X + 5f, throughDarknessFinalPos.Y + 5f), null,
-                        new Color(0, 0, 0, (byte)alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
+                        new Color(0, 0, 0, alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.Draw(coinBlank, throughDarknessFinalPos, null,
                             new Color(255, 255, 255, TransitionAlpha), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.DrawString(font, throughDarknessLabel, new Vector2(throughDarknessFinalPos.X + 1f, throughDarknessFinalPos.Y + 2f),
@@ -511,7 +511,7 @@ namespace AcidRain
             if (!StaticGameVariables.TreasureGroupSave)
             {
                 spriteBatch.Draw(coinBlank, new Vector2(groupFinalPos.X + 5f, groupFinalPos.Y + 5f), null,
-                        new Color(0, 0, 0, (byte)alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
+                        new Color(0, 0, 0, alphaDrop), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.Draw(coinBlank, groupFinalPos, null,
                             new Color(255, 255, 255, TransitionAlpha), 0f, coinOrigin, 1f, SpriteEffects.None, 0f); // Scale 1f
                 spriteBatch.DrawString(font, groupCoinLabel, new Vector2(groupFinalPos.X + 1f, groupFinalPos.Y + 2f),
