@@ -174,6 +174,7 @@ namespace AcidRain
             // disabled and hidden, and this class never turns it on, although UpdateScreenSmoke
             // feeds it particles each frame.
             Game.Components.Add(gameScreenSmoke);
+            gameScreenSmoke.InWorld = false;
             gameScreenSmoke.Enabled = gameScreenSmoke.Visible = false;
             
             base.LoadContent();

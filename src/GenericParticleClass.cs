@@ -17,16 +17,10 @@ namespace AcidRain
         #region Fields
 
         /// <summary>
-        /// Where world emitters get the camera's world-to-screen matrix from, read at every Draw.
-        /// Null draws every emitter unmoved.
-        /// </summary>
-        public static Func<Matrix> WorldTransform;
-
-        /// <summary>
         /// True for an emitter fed world positions (rain bursts, flares, explosions): it draws
-        /// through WorldTransform. False for one fed screen positions (HUD, menus, cinematics).
+        /// through the camera's transform. False for one fed screen positions (HUD, menus, cinematics).
         /// </summary>
-        public bool InWorld;
+        public bool InWorld = true;
 
         static Random random = new Random();
 
@@ -307,9 +301,9 @@ namespace AcidRain
         {
             if (freeParticles.Count < particles.Length)
             {
-                if (InWorld && WorldTransform != null)
+                if (InWorld)
                 {
-                    spriteBatch.Begin(blendMode, SpriteSortMode.Deferred, SaveStateMode.None, WorldTransform());
+                    spriteBatch.Begin(blendMode, SpriteSortMode.Deferred, SaveStateMode.None, ScreenManager.Camera.Transform);
                 }
                 else
                 {

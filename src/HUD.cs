@@ -152,6 +152,7 @@ namespace AcidRain
             Game.Components.Add(milkSmoke);
             actorAnkhDeath = new GenericParticleClass(Game, 10, "Particle Textures/MilkSmoke", 100, 300, 0, 0, 0.3f, 2, 0.05f, 0.2f, 50, 100, -2, 2, SpriteBlendMode.Additive, false, 200, true, 0, 180, true, -10, 100, -10, 300);
             Game.Components.Add(actorAnkhDeath);
+            flareFire.InWorld = milkSmoke.InWorld = actorAnkhDeath.InWorld = false;
             actorDeath = new GenericParticleClass(Game, 10, "Particle Textures/MilkSmoke", 100, 300, 0, 0, 0.3f, 2, 0.05f, 0.2f, 50, 100, -2, 2, SpriteBlendMode.Additive, true, 200, true, 0, 180, true, -10, 100, -10, 300);
             Game.Components.Add(actorDeath);
 

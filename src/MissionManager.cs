@@ -176,6 +176,7 @@ namespace AcidRain
             ankhParticles = new GenericParticleClass(Game, 40, "Particle Textures/PixieDust", 50f, 200f, 0f, 0f,
                                    2f, 7f, 0.1f, .3f, 10, 20, -1f, 1f, SpriteBlendMode.Additive, false, 100, true, 0, 360, true, 10, 30, 0, 0);
             Game.Components.Add(ankhParticles);
+            ankhParticles.InWorld = false;
 
             //INITIALIZE CINEMATIC
             kissCinematic = new Cinematics(Game);

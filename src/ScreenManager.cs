@@ -205,6 +205,7 @@ namespace AcidRain
             // Each effect and cinematic below is registered as a game component but left disabled
             // and hidden, so none of them updates or draws until something enables it.
             Game.Components.Add(iconRemoveParticles);
+            iconRemoveParticles.InWorld = false;
             iconRemoveParticles.Enabled = iconRemoveParticles.Visible = false;
 
 
@@ -216,6 +217,7 @@ namespace AcidRain
                 40, 50, 0, 0, 1, 3, 3, 7, 1, 1,
                 -0.3f, 0.3f, SpriteBlendMode.AlphaBlend, false, 1, true, 0, 180, false, 0, 0, 0, 0);
             Game.Components.Add(fullScreenSmoke);
+            fullScreenSmoke.InWorld = false;
             // Make sure it draws before everything else.
             fullScreenSmoke.DrawOrder = 1;
             fullScreenSmoke.Enabled = fullScreenSmoke.Visible = false;

@@ -187,6 +187,7 @@ namespace AcidRain
             PixieDust.DrawOrder = 31;
 
             Game.Components.Add(PixieDust);
+            PixieDust.InWorld = false;
 
 
 
