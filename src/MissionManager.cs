@@ -1420,11 +1420,11 @@ namespace AcidRain
                                 throughDarknessCinematic.gameScreenSmoke.Enabled = throughDarknessCinematic.gameScreenSmoke.Visible = false;
                                 Helicopter.heliSndFadeOut = false;
                                 StaticGameVariables.CaveThroughDarknessComplete = true;
-                                MissionResetandSave();
                                 // This must be set before ChecksForFinalMission, or the unlock and
                                 // denial test would be skipped on this pass. missionState is left
                                 // at CaveThroughDarkness here so that the denial branch can apply.
                                 StaticGameVariables.AllMissionsPlayedOnce = true;
+                                MissionResetandSave();
                                 ChecksForFinalMission();
                             }
 
@@ -1435,8 +1435,8 @@ namespace AcidRain
                         // wrapping back to FatherAndSon.
                         if (endMissionWithOutCinematic && StaticGameStates.mapState == StaticGameStates.MapState.MainMap)
                         {
-                            MissionResetandSave();
                             StaticGameVariables.AllMissionsPlayedOnce = true;
+                            MissionResetandSave();
                             ChecksForFinalMission();
                         }
                     }
@@ -1804,6 +1804,7 @@ namespace AcidRain
                 actor.drawActor = true;
 
                 isCollidingBasket = true;
+                endMissionWithCinematic = true;
             }
 
             // The player is pinned to the basket on every frame of the sad ending, while the child
