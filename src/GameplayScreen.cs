@@ -289,7 +289,7 @@ namespace AcidRain
                 //houseKeeping to remove dead characters
                 for (int i = 0; i < actorManager.actorList.Count; i++)
                 {
-                    if (actorManager.actorList[i].removeDeadActor)
+                    if (actorManager.actorList[i].removeDeadActor || actorManager.actorList[i].removeRescuedActor)
                     {
                         actorManager.actorList.RemoveAt(i--);
                     }
