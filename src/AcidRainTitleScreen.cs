@@ -93,11 +93,41 @@ namespace AcidRain
             {
                 audioManager.PlaySound("SelectA");
 
+                PromptForSaveDevice();
+
                 ScreenManager.AddScreen(new HeroDefinedScreen(), playerIndex);
                 // Setting this shows the pressed-button image while the screen fades out.
                 IsButtonAPressed = true;
                 ExitScreen();
             }
+        }
+
+
+        /// <summary>
+        /// The saved progress: on the first press the shared save device is made, joins
+        /// the game's components and asks for its storage device. Once the device is
+        /// chosen, a save file on it is loaded, so that the menus (Treasures, Mission
+        /// Select) see the progress.
+        /// </summary>
+        void PromptForSaveDevice()
+        {
+#if WINDOWS
+            if (Engine.SaveDevice != null)
+                return;
+
+            SharedSaveDevice sharedSaveDevice = new SharedSaveDevice("Acid Rain");
+
+            sharedSaveDevice.DeviceSelected += delegate(object sender, EventArgs e)
+            {
+                if (sharedSaveDevice.FileExists(Engine.FileName))
+                    sharedSaveDevice.Load(Engine.FileName, Engine.LoadGameSerialize);
+            };
+
+            ScreenManager.Game.Components.Add(sharedSaveDevice);
+            Engine.SaveDevice = sharedSaveDevice;
+
+            sharedSaveDevice.PromptForDevice();
+#endif
         }
 
         #endregion

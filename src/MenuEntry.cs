@@ -5,8 +5,8 @@ namespace AcidRain
 {
     /// <summary>
     /// One entry of a menu screen: its text and the Selected event raised when the
-    /// player picks it. Internal, as PlayerIndexEventArgs is.
-    /// Declared only: raising Selected comes with issue 4, "Menus, screens and saved progress".
+    /// player picks it. Internal, as PlayerIndexEventArgs is. The menu screen that
+    /// holds it reads the text to draw it and calls OnSelectEntry on a select press.
     /// </summary>
     class MenuEntry
     {
@@ -43,10 +43,13 @@ namespace AcidRain
         #region Public Methods
 
         /// <summary>
-        /// Called when the entry is selected. Does nothing yet: raising Selected is issue 4.
+        /// Raises Selected for the player who pressed select. An entry nobody listens
+        /// to does nothing.
         /// </summary>
         protected internal void OnSelectEntry(PlayerIndex playerIndex)
         {
+            if (Selected != null)
+                Selected(this, new PlayerIndexEventArgs(playerIndex));
         }
 
         #endregion

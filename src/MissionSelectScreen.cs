@@ -219,6 +219,22 @@ namespace AcidRain
 
         private void MissionSelectSettings()
         {
+            // The chosen mission is played even when the loaded save has it complete (MissionManager skips complete missions).
+            switch (selectMissionEnum)
+            {
+                case SelectMissionEnum.FatherAndSon: StaticGameVariables.FatherAndSonComplete = false; break;
+                case SelectMissionEnum.CaveEntrance: StaticGameVariables.CaveEntranceComplete = false; break;
+                case SelectMissionEnum.InjuredChild: StaticGameVariables.InjuredChildComplete = false; break;
+                case SelectMissionEnum.CaveDeeperStill: StaticGameVariables.CaveDeeperStillComplete = false; break;
+                case SelectMissionEnum.MotherAndScouts: StaticGameVariables.MotherAndScoutsComplete = false; break;
+                case SelectMissionEnum.InjuredMan: StaticGameVariables.InjuredManComplete = false; break;
+                case SelectMissionEnum.GroupSave: StaticGameVariables.GroupSaveComplete = false; break;
+                case SelectMissionEnum.SpreadOut: StaticGameVariables.SpreadOutComplete = false; break;
+                case SelectMissionEnum.MultipleInjuries: StaticGameVariables.MultipleInjuriesComplete = false; break;
+                case SelectMissionEnum.CaveDeepEchoes: StaticGameVariables.CaveDeepEchoesComplete = false; break;
+                case SelectMissionEnum.SingleMan: StaticGameVariables.SingleManComplete = false; break;
+                case SelectMissionEnum.CaveThroughDarkness: StaticGameVariables.CaveThroughDarknessComplete = false; break;
+            }
         }
 
         void SelectMission(object sender, PlayerIndexEventArgs e)

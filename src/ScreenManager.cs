@@ -566,6 +566,7 @@ namespace AcidRain
             {
                 switch (StaticGameStates.mapState)
                 {
+                    case StaticGameStates.MapState.TentMap:
                     case StaticGameStates.MapState.MainMap:
 
                        GameplayScreen.ComponentsMainMapPauseResume = true;
@@ -610,7 +611,7 @@ namespace AcidRain
         {
             Viewport viewport = GraphicsDevice.Viewport;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
             // The fill is a dark blue-grey (48, 62, 82), not pure black. The alpha is cast to
             // byte, so only 0 to 255 is meaningful: 300 wraps to 44 and -1 to 255.
