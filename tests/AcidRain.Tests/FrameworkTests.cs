@@ -104,12 +104,13 @@ namespace AcidRain.Tests
             AudioEngine engine = (AudioEngine)typeof(AudioManager)
                 .GetField("audioEngine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(audio);
 
+            float acidRain = CategoryVolume(engine, "AcidRain");
             audio.musicVolume(0.25f);
             audio.ChasingPlayerVol(0.5f);
 
             Assert.Equal(0.25f, CategoryVolume(engine, "Music"));
             Assert.Equal(0.5f, CategoryVolume(engine, "ChasingPlayer"));
-            Assert.Equal(1f, CategoryVolume(engine, "AcidRain"), 2);
+            Assert.Equal(acidRain, CategoryVolume(engine, "AcidRain"));
             audio.musicVolume(1f);
             audio.ChasingPlayerVol(1f);
         }
