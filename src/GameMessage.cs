@@ -526,7 +526,7 @@ namespace AcidRain
             {
                 // During the opening, the fade-out waits for the camera to zoom back to scale 1
                 // around the player start, so it may outlast the box's alpha.
-                if (StaticGameStates.missionState == StaticGameStates.MissionState.OpeningText)
+                if (messageChoice == MessageChoice.OpeningText)
                 {
                     ScreenManager.Camera.Position.X = GameplayScreen.PlayerStartPos.X - GraphicsDevice.Viewport.Width / 2;
                     ScreenManager.Camera.Position.Y = GameplayScreen.PlayerStartPos.Y - GraphicsDevice.Viewport.Height / 2;

@@ -9,6 +9,12 @@ namespace AcidRain
     /// index, adds it to Game.Components and keeps playerIndex in step with ControllingPlayer;
     /// AcidRain and VolcanoRocks call RumblePad when the player is hurt.
     /// </summary>
+    /// <remarks>
+    /// The pad is driven through InputGameState.Global, which sums the forces added since its last
+    /// Update, sends them to every pad and clears them: while a rumble lasts, this adds its force
+    /// every frame before running that Update, and once it is over the pad gets nothing, so it
+    /// stops.
+    /// </remarks>
     public class Vibrator : GameComponent
     {
         #region Fields
@@ -17,6 +23,20 @@ namespace AcidRain
         /// The pad that rumbles: (int)PlayerIndex, 0 to 3.
         /// </summary>
         public int playerIndex;
+
+        /// <summary>
+        /// Milliseconds of rumble left, and the two motor speeds it runs at.
+        /// </summary>
+        float rumbleTimeLeft;
+        float leftMotor;
+        float rightMotor;
+
+        /// <summary>
+        /// The motor speeds sent to the pad on the last Update: the rumble's while it lasts, then
+        /// 0.
+        /// </summary>
+        public float LeftMotorSent { get; private set; }
+        public float RightMotorSent { get; private set; }
 
         #endregion
 
@@ -34,11 +54,31 @@ namespace AcidRain
 
         /// <summary>
         /// Rumbles the pad of playerIndex for duration milliseconds with the two motor speeds
-        /// (0 to 1).
+        /// (0 to 1). A new rumble replaces the one running.
         /// </summary>
         public void RumblePad(int duration, float leftMotor, float rightMotor)
         {
-            // Does nothing yet: issue 5 "The world" makes the pad rumble.
+            rumbleTimeLeft = duration;
+            this.leftMotor = leftMotor;
+            this.rightMotor = rightMotor;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            LeftMotorSent = 0f;
+            RightMotorSent = 0f;
+
+            if (rumbleTimeLeft > 0)
+            {
+                InputGameState.Global.AddForce((PlayerIndex)playerIndex, leftMotor, rightMotor);
+                LeftMotorSent = leftMotor;
+                RightMotorSent = rightMotor;
+                rumbleTimeLeft -= (float)gameTime.ElapsedGameTime.TotalMilliseconds;
+            }
+
+            InputGameState.Global.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
+
+            base.Update(gameTime);
         }
 
         #endregion
