@@ -108,6 +108,8 @@ namespace AcidRain
             ComponentsCaveMapPauseResume = false;
 
             StaticGameVariables.NumOfRescuesPerMission = 0;
+            StaticGameVariables.NumOfActorsKilled = 0;
+            StaticGameVariables.RescueCelebrate = false;
             StaticGameVariables.BringHeliToThrownFlare = false;
             StaticGameVariables.HeliToCavePostSurviveKit = false;
 

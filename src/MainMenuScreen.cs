@@ -185,6 +185,13 @@ namespace AcidRain
         {
             if (Engine.SaveDevice != null && Engine.SaveDevice.FileExists(Engine.FileName))
                 Engine.SaveDevice.Load(Engine.FileName, Engine.LoadGameSerialize);
+            else
+            {
+                // A new game starts the tent over, as a loaded one sets these in SetLoadGameVariables.
+                StaticGameVariables.numOfCellRectCollisions = 0;
+                StaticGameVariables.HeliPlayerDialog1 = false;
+                GameplayScreen.ExitTent = false;
+            }
 
             MissionSelectScreen.SelectMissionOption = false;
 
