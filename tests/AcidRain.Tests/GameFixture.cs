@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -126,6 +128,18 @@ namespace AcidRain.Tests
         {
             InputScreen.HandleInput(KeysPressed(keys));
             RunFrames(1);
+        }
+
+        /// <summary>
+        /// Holds these keys down on the keyboard MonoGame reads (its desktop platform keeps the
+        /// keys that are down in one list), and lets go of all others.
+        /// </summary>
+        public static void Hold(params Keys[] keys)
+        {
+            FieldInfo field = typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static);
+            List<Keys> down = (List<Keys>)field.GetValue(null);
+            down.Clear();
+            down.AddRange(keys);
         }
 
         public void Dispose()

@@ -24,18 +24,7 @@ namespace AcidRain.Tests
 
         public void Dispose()
         {
-            Hold();
-        }
-
-        /// <summary>
-        /// Holds these keys down on the keyboard MonoGame reads, and lets go of all others.
-        /// </summary>
-        static void Hold(params Keys[] keys)
-        {
-            FieldInfo field = typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static);
-            List<Keys> down = (List<Keys>)field.GetValue(null);
-            down.Clear();
-            down.AddRange(keys);
+            GameFixture.Hold();
         }
 
         T Component<T>()
@@ -105,9 +94,9 @@ namespace AcidRain.Tests
             StaticGameVariables.NumOfFlares = 5;
             fixture.RunUntil(() =>
             {
-                Hold(Keys.Up);
+                GameFixture.Hold(Keys.Up);
                 fixture.RunFrames(2);
-                Hold();
+                GameFixture.Hold();
                 fixture.RunFrames(10);
                 return StaticGameVariables.NumOfFlares < 5;
             }, 200);

@@ -25,19 +25,7 @@ namespace AcidRain.Tests
 
         public void Dispose()
         {
-            Hold();
-        }
-
-        /// <summary>
-        /// Holds these keys down on the keyboard MonoGame reads (its desktop platform keeps the
-        /// keys that are down in one list), and lets go of all others.
-        /// </summary>
-        static void Hold(params Keys[] keys)
-        {
-            FieldInfo field = typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static);
-            List<Keys> down = (List<Keys>)field.GetValue(null);
-            down.Clear();
-            down.AddRange(keys);
+            GameFixture.Hold();
         }
 
         /// <summary>
@@ -85,7 +73,7 @@ namespace AcidRain.Tests
             Vector2 start = new Vector2(Terrain.TotalMapWidth / 2, Terrain.TotalMapHeight / 2);
             OnMainMap(start);
 
-            Hold(Keys.D, Keys.LeftShift);
+            GameFixture.Hold(Keys.D, Keys.LeftShift);
             fixture.RunFrames(30);
 
             Assert.True(Player.PlayerPos.X > start.X + 100, "running right moves the player");
@@ -101,7 +89,7 @@ namespace AcidRain.Tests
             Assert.Equal(Terrain.TotalMapWidth - 180 / 6, Player.PlayerPos.X, 3);
             Assert.Equal(Terrain.TotalMapWidth - ScreenWidth, ScreenManager.Camera.Position.X, 3);
 
-            Hold();
+            GameFixture.Hold();
             fixture.RunFrames(2);
             Assert.Equal(Player.AnimationState.IdleLoop, player.animationState);
         }
@@ -115,9 +103,9 @@ namespace AcidRain.Tests
             StaticGameVariables.BringHeliToThrownFlare = false;
 
             // A standing throw up the screen lets the flare go at the end of the throw.
-            Hold(Keys.Up);
+            GameFixture.Hold(Keys.Up);
             fixture.RunFrames(2);
-            Hold();
+            GameFixture.Hold();
             Assert.Equal(Player.AnimationState.StandThrowFlare, player.animationState);
             fixture.RunUntil(() => StaticGameVariables.NumOfFlares == 0, 120);
 
@@ -133,9 +121,9 @@ namespace AcidRain.Tests
             Assert.Equal(landed, player.ThrownFlarePos);
 
             // While it burns no second flare can be thrown.
-            Hold(Keys.Up);
+            GameFixture.Hold(Keys.Up);
             fixture.RunFrames(2);
-            Hold();
+            GameFixture.Hold();
             Assert.Equal(Player.AnimationState.IdleLoop, player.animationState);
 
             // Once it is out, a throw with none left shows the message.
@@ -143,9 +131,9 @@ namespace AcidRain.Tests
             int frames = 0;
             while (gameMessage.messageChoice != GameMessage.MessageChoice.NoMoreFlares)
             {
-                Hold(Keys.Up);
+                GameFixture.Hold(Keys.Up);
                 fixture.RunFrames(1);
-                Hold();
+                GameFixture.Hold();
                 fixture.RunFrames(59);
                 frames += 60;
                 Assert.True(frames < 60 * 15, "the flare burns out");
@@ -171,19 +159,19 @@ namespace AcidRain.Tests
             Actor child = actorManager.actorList.Last();
             player.rescueState = Player.RescueState.CarryChild;
 
-            Hold(Keys.S);
+            GameFixture.Hold(Keys.S);
             fixture.RunFrames(10);
             Assert.Equal(Player.AnimationState.RescueChildWalking, player.animationState);
-            Hold(Keys.S, Keys.LeftShift);
+            GameFixture.Hold(Keys.S, Keys.LeftShift);
             fixture.RunFrames(10);
             Assert.Equal(Player.AnimationState.RescueChildRunning, player.animationState);
-            Hold();
+            GameFixture.Hold();
             fixture.RunFrames(2);
             Assert.Equal(Player.AnimationState.RescueIdle, player.animationState);
 
-            Hold(Keys.E);
+            GameFixture.Hold(Keys.E);
             fixture.RunFrames(1);
-            Hold();
+            GameFixture.Hold();
             fixture.RunFrames(1);
 
             Assert.Equal(Player.RescueState.Rescue, player.rescueState);
@@ -205,18 +193,18 @@ namespace AcidRain.Tests
 
             // A dead player does not move.
             Vector2 fell = Player.PlayerPos;
-            Hold(Keys.D);
+            GameFixture.Hold(Keys.D);
             fixture.RunUntil(() => player.DeathCinematic.Visible, 60 * 6);
-            Hold();
+            GameFixture.Hold();
             Assert.Equal(fell, Player.PlayerPos);
             Assert.True(player.DeathCinematic.Enabled);
             Assert.True(player.DeathCinematic.gameScreenSmoke.Visible);
 
             // Its Continue closes it and the player gets up with full health.
             fixture.RunFrames(20);
-            Hold(Keys.Space);
+            GameFixture.Hold(Keys.Space);
             fixture.RunFrames(2);
-            Hold();
+            GameFixture.Hold();
             fixture.RunUntil(() => !player.DeathCinematic.Visible, 120);
             Assert.Equal(Player.PlayerMaxHealth, Player.PlayerHealth);
             Assert.NotEqual(Player.AnimationState.Death, player.animationState);
@@ -232,7 +220,7 @@ namespace AcidRain.Tests
             StaticGameVariables.NumOfFlares = 3;
 
             // Right: the beam's direction (-sin, cos) of its orientation points along +X.
-            Hold(Keys.Right);
+            GameFixture.Hold(Keys.Right);
             fixture.RunFrames(15);
             Assert.Equal(1f, Player.lightBeamScale, 3);
             Assert.Equal(1f, -(float)Math.Sin(Player.lightBeamOrientation), 3);
@@ -240,7 +228,7 @@ namespace AcidRain.Tests
             // The arrows throw no flare underground.
             Assert.Equal(3, StaticGameVariables.NumOfFlares);
 
-            Hold();
+            GameFixture.Hold();
             fixture.RunFrames(1);
             Assert.Equal(0f, Player.lightBeamScale);
         }
