@@ -531,12 +531,13 @@ namespace AcidRain
         /// <summary>
         /// The helicopter when its basket is lowered at the pickup zone (the zone's flares burn
         /// while it is down), else null. The final mission's rescue belongs to MissionManager,
-        /// which waits for the player's choice.
+        /// which waits for the player's choice; a child left at the basket is not rescued after.
         /// </summary>
         Helicopter LoweredBasket()
         {
             if (InCave || !Terrain.PickUpZoneFlaresOn ||
-                StaticGameStates.missionState == StaticGameStates.MissionState.FinalMission)
+                StaticGameStates.missionState == StaticGameStates.MissionState.FinalMission ||
+                StaticGameStates.missionState == StaticGameStates.MissionState.EndGame)
                 return null;
 
             Helicopter helicopter = FindHelicopter();
