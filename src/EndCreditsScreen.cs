@@ -131,43 +131,7 @@ namespace AcidRain
             lines.Clear();
             lines.Add("Acid Rain");
             lines.Add("");
-
-            if (endGameType == "Happy")
-            {
-                lines.Add("The child is safe.");
-                lines.Add("Everyone came home.");
-            }
-            else
-            {
-                lines.Add("The child was left behind.");
-                lines.Add("Not everyone came home.");
-            }
-
-            lines.Add("");
-            lines.Add("People rescued: " + StaticGameVariables.NumOfRescuesTotal);
-            lines.Add("Treasures found: " + TreasuresFound() + " of 6");
-            lines.Add("");
-            lines.Add("Mission Select is now open.");
-            lines.Add("");
-            lines.Add("Thank you for playing.");
-        }
-
-
-        /// <summary>
-        /// The six meritorious coins the treasures screen shows.
-        /// </summary>
-        static int TreasuresFound()
-        {
-            int found = 0;
-
-            if (StaticGameVariables.TreasureHandShake) found++;
-            if (StaticGameVariables.TreasureHeart) found++;
-            if (StaticGameVariables.TreasureMedical) found++;
-            if (StaticGameVariables.TreasureInjuredChild) found++;
-            if (StaticGameVariables.TreasureThroughDarkness) found++;
-            if (StaticGameVariables.TreasureGroupSave) found++;
-
-            return found;
+            lines.Add(endGameType == "Happy" ? "The child is safe." : "The child was left behind.");
         }
 
 

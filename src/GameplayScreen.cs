@@ -288,7 +288,7 @@ namespace AcidRain
                 MakeWorldRectangle();
                 CheckGameState(elapsed);
 
-                //houseKeeping to remove dead characters
+                //houseKeeping to remove dead and rescued characters
                 for (int i = 0; i < actorManager.actorList.Count; i++)
                 {
                     if (actorManager.actorList[i].removeDeadActor || actorManager.actorList[i].removeRescuedActor)

@@ -161,7 +161,7 @@ namespace AcidRain
         int flareStillFrames;
         const int flareLandedFrames = 5;
         float flareHoverTimer;
-        // An answered flare away from the pickup zone holds the helicopter this long.
+        // An answered flare holds the helicopter this long.
         float flareHoverTime = 4f;
 
         // A pickup lasts while the player is within pickUpWaitDistance of the basket and then
@@ -267,6 +267,8 @@ namespace AcidRain
         public override void Update(GameTime gameTime)
         {
             float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
+            flareStillFrames = player.FlareFirePos == lastFlarePos ? flareStillFrames + 1 : 0;
+            lastFlarePos = player.FlareFirePos;
 
             bool chase;
             Vector2 target = FindTarget(out chase);
@@ -282,15 +284,14 @@ namespace AcidRain
             UpdateSound();
 
             rotorRotation += 0.5f;
-            flareStillFrames = player.ThrownFlarePos == lastFlarePos ? flareStillFrames + 1 : 0;
-            lastFlarePos = player.ThrownFlarePos;
 
             base.Update(gameTime);
         }
 
         /// <summary>
-        /// What the helicopter flies to: a thrown flare first, then what seekState names. chase
-        /// is set where it flies straight there whatever the distance.
+        /// What the helicopter flies to: a thrown flare first, then the pickup zone with the
+        /// player on it, then what seekState names. chase is set where it flies straight there
+        /// whatever the distance.
         /// </summary>
         private Vector2 FindTarget(out bool chase)
         {
@@ -303,13 +304,19 @@ namespace AcidRain
                     answeringFlare = true;
                     heliWanderTrackingValue = heliFlareTracking;
                 }
-                return player.ThrownFlarePos;
+                return player.FlareFirePos;
             }
 
             if (answeringFlare)
             {
                 answeringFlare = false;
                 heliWanderTrackingValue = heliWanderTrackingValueReset;
+            }
+
+            if (PlayerAtPickUpZone())
+            {
+                chase = true;
+                return new Vector2(Terrain.PickUpZoneRect.Center.X, Terrain.PickUpZoneRect.Center.Y);
             }
 
             switch (seekState)
@@ -418,27 +425,21 @@ namespace AcidRain
         }
 
         /// <summary>
-        /// What the helicopter does once over a landed flare or the final pickup.
+        /// What the helicopter does once over a landed flare, the pickup zone or the final pickup.
         /// </summary>
         private void Caught(Vector2 target, float elapsed)
         {
-            if (seekState == SeekState.SeekFinalRescue && !StaticGameVariables.BringHeliToThrownFlare)
+            if (!StaticGameVariables.BringHeliToThrownFlare)
             {
-                StartPickUp(false);
+                if (seekState == SeekState.SeekFinalRescue || PlayerAtPickUpZone())
+                    StartPickUp(seekState != SeekState.SeekFinalRescue);
                 return;
             }
 
-            if (!StaticGameVariables.BringHeliToThrownFlare || flareStillFrames < flareLandedFrames)
+            if (flareStillFrames < flareLandedFrames)
                 return;
 
-            if (Terrain.PickUpZoneRect.Contains((int)player.ThrownFlarePos.X, (int)player.ThrownFlarePos.Y))
-            {
-                StaticGameVariables.BringHeliToThrownFlare = false;
-                StartPickUp(true);
-                return;
-            }
-
-            // Away from the pickup zone the flare calls for help: a hurt player gets the kit.
+            // The flare calls for help: a hurt player gets the kit.
             if (flareHoverTimer == 0f && Player.PlayerHealth < Player.PlayerMaxHealth)
             {
                 if (survivalKitState == SurvivalKitState.Launch)
@@ -462,9 +463,21 @@ namespace AcidRain
         #region Pickup Zone
 
         /// <summary>
+        /// The player is on the pickup zone, on the main map, during a mission before the final
+        /// one (whose pickup is SeekFinalRescue).
+        /// </summary>
+        private static bool PlayerAtPickUpZone()
+        {
+            return StaticGameStates.mapState == StaticGameStates.MapState.MainMap &&
+                StaticGameStates.missionState > StaticGameStates.MissionState.StartUp &&
+                StaticGameStates.missionState < StaticGameStates.MissionState.FinalMission &&
+                Terrain.PickUpZoneRect.Contains((int)Player.PlayerPos.X, (int)Player.PlayerPos.Y);
+        }
+
+        /// <summary>
         /// Lowers the basket at the centre of the pickup zone and lights its flares. A timed
-        /// pickup answers a flare; the final mission's is not timed and lasts while seekState
-        /// stays SeekFinalRescue.
+        /// pickup answers the player at the zone; the final mission's is not timed and lasts
+        /// while seekState stays SeekFinalRescue.
         /// </summary>
         private void StartPickUp(bool timed)
         {
@@ -490,14 +503,6 @@ namespace AcidRain
             }
 
             pickUpTimer += elapsed;
-
-            // Another flare landing in the zone keeps the basket down.
-            if (StaticGameVariables.BringHeliToThrownFlare && flareStillFrames >= flareLandedFrames &&
-                Terrain.PickUpZoneRect.Contains((int)player.ThrownFlarePos.X, (int)player.ThrownFlarePos.Y))
-            {
-                StaticGameVariables.BringHeliToThrownFlare = false;
-                pickUpTimer = 0f;
-            }
 
             if (StaticGameVariables.NumOfRescuesPerMission != rescuesSeen)
             {

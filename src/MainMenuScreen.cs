@@ -193,11 +193,6 @@ namespace AcidRain
                 GameplayScreen.ExitTent = false;
             }
 
-            // As Mission Select does, play starts with at least 5 flares: the first mission's
-            // basket comes only to a flare.
-            if (StaticGameVariables.NumOfFlares < 5)
-                StaticGameVariables.NumOfFlares = 5;
-
             MissionSelectScreen.SelectMissionOption = false;
 
             LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new GameplayScreen());

@@ -76,7 +76,8 @@ namespace AcidRain
         private FlareState flareState;
         private Vector2 flarePos;
         private Vector2 flareDirection;
-        private Vector2 FlareFirePos;
+        // Where the thrown flare flies or burns: the helicopter comes to it.
+        public Vector2 FlareFirePos;
         private float flareAngle;
         private float flarePower;
         private float flareScale;
@@ -469,15 +470,6 @@ namespace AcidRain
         #endregion
 
         #region Update and Draw
-
-        /// <summary>
-        /// Where the thrown flare flies or burns: the helicopter comes to it while
-        /// StaticGameVariables.BringHeliToThrownFlare is set.
-        /// </summary>
-        public Vector2 ThrownFlarePos
-        {
-            get { return FlareFirePos; }
-        }
 
         public override void Update(GameTime gameTime)
         {

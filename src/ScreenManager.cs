@@ -229,6 +229,9 @@ namespace AcidRain
 
             treasureChest = new TreasureChest(Game);
             treasureChest.DrawOrder = 30;
+            // Switched on in a screen's LoadContent, the chest updates before the screens from
+            // the next frame, so the treasures screen reads its alpha once it has begun to rise.
+            treasureChest.UpdateOrder = -1;
             Game.Components.Add(treasureChest);
             treasureChest.Enabled = treasureChest.Visible = false;
 

@@ -31,13 +31,6 @@ namespace AcidRain
         float leftMotor;
         float rightMotor;
 
-        /// <summary>
-        /// The motor speeds sent to the pad on the last Update: the rumble's while it lasts, then
-        /// 0.
-        /// </summary>
-        public float LeftMotorSent { get; private set; }
-        public float RightMotorSent { get; private set; }
-
         #endregion
 
         #region Initialization
@@ -65,14 +58,9 @@ namespace AcidRain
 
         public override void Update(GameTime gameTime)
         {
-            LeftMotorSent = 0f;
-            RightMotorSent = 0f;
-
             if (rumbleTimeLeft > 0)
             {
                 InputGameState.Global.AddForce((PlayerIndex)playerIndex, leftMotor, rightMotor);
-                LeftMotorSent = leftMotor;
-                RightMotorSent = rightMotor;
                 rumbleTimeLeft -= (float)gameTime.ElapsedGameTime.TotalMilliseconds;
             }
 

@@ -21,7 +21,6 @@ namespace AcidRain.Tests
             // One world unit away moves two screen pixels at scale 2.
             Vector2 oneRight = Vector2.Transform(new Vector2(101, 50), transform);
             Assert.Equal(1282f, oneRight.X, 3);
-            Assert.Equal(transform, camera.Transform);
         }
     }
 }

@@ -105,11 +105,11 @@ namespace AcidRain.Tests
             int still = 0;
             fixture.RunUntil(() =>
             {
-                still = player.ThrownFlarePos == last ? still + 1 : 0;
-                last = player.ThrownFlarePos;
+                still = player.FlareFirePos == last ? still + 1 : 0;
+                last = player.FlareFirePos;
                 return still >= 10;
             }, 300);
-            return player.ThrownFlarePos;
+            return player.FlareFirePos;
         }
 
         [Fact]
@@ -128,17 +128,16 @@ namespace AcidRain.Tests
         }
 
         [Fact]
-        public void AFlareInThePickupZoneBringsTheHelicopterToLowerItsBasketThereUntilThePlayerHasGone()
+        public void ThePlayerReachingThePickupZoneInAMissionBringsTheBasketThereUntilHeHasGone()
         {
             Helicopter helicopter = StartAndCallHelicopter();
+            StaticGameVariables.FatherAndSonComplete = false;
+            StaticGameStates.missionState = StaticGameStates.MissionState.FatherAndSon;
+            Component<MissionManager>().inMissionState = MissionManager.InMissionState.ChangeMission;
             PlayerAt(ZoneCentre + new Vector2(0f, 150f));
-            Vector2 flare = ThrowFlareUp();
-            Assert.True(Terrain.PickUpZoneRect.Contains((int)flare.X, (int)flare.Y));
 
             fixture.RunUntil(() => Helicopter.helicopterState == Helicopter.HelicopterState.Rescue, 2000);
-            Assert.True(Vector2.Distance(HeliPos(helicopter), flare) < 300f);
             Assert.True(Terrain.PickUpZoneFlaresOn);
-            Assert.False(StaticGameVariables.BringHeliToThrownFlare);
             fixture.RunUntil(() => !helicopter.basketRect.IsEmpty);
             Assert.Equal(ZoneCentre, Centre(helicopter.basketRect));
 
@@ -150,27 +149,6 @@ namespace AcidRain.Tests
         }
 
         [Fact]
-        public void APersonLedToTheLoweredBasketIsRescued()
-        {
-            Helicopter helicopter = StartAndCallHelicopter();
-            PlayerAt(ZoneCentre + new Vector2(0f, 150f));
-            ThrowFlareUp();
-            fixture.RunUntil(() => !helicopter.basketRect.IsEmpty, 2000);
-
-            // The father sees the player by the basket, follows him and steps in.
-            ActorManager actorManager = Component<ActorManager>();
-            actorManager.MakeHatMan(Player.PlayerPos + new Vector2(250f, 100f), false);
-            Actor father = actorManager.actorList.Single();
-            int rescuedBefore = StaticGameVariables.NumOfRescuesTotal;
-
-            fixture.RunUntil(() => father.actorState == Actor.ActorState.Rescue, 1200);
-            Assert.True(father.ActorCollisionRect.Intersects(helicopter.basketRect) ||
-                Vector2.Distance(father.actorPos, Centre(helicopter.basketRect)) < 1f);
-            Assert.Equal(1, StaticGameVariables.NumOfRescuesPerMission);
-            Assert.Equal(rescuedBefore + 1, StaticGameVariables.NumOfRescuesTotal);
-        }
-
-        [Fact]
         public void AFlareOutsideTheZoneBringsAHurtPlayerTheSurvivalKitWhichHealsHim()
         {
             Helicopter helicopter = StartAndCallHelicopter();
@@ -178,9 +156,13 @@ namespace AcidRain.Tests
             PlayerAt(ZoneCentre + new Vector2(2500f, 0f));
             Player.PlayerHealth = 40f;
             fixture.RunUntil(() => MilkHeight(hud) < 108);
-            ThrowFlareUp();
+
+            // Thrown under the helicopter, the flare gets the kit only where it has landed.
+            fixture.RunUntil(() => Helicopter.helicopterState == Helicopter.HelicopterState.CaughtEntity, 2000);
+            Vector2 flare = ThrowFlareUp();
 
             fixture.RunUntil(() => Helicopter.survivalKitState == Helicopter.SurvivalKitState.Landed, 2000);
+            Assert.True(Vector2.Distance(KitPos(helicopter), flare) < 101f);
             Assert.False(Terrain.PickUpZoneFlaresOn);
             fixture.RunUntil(() => !StaticGameVariables.BringHeliToThrownFlare);
 

@@ -120,11 +120,10 @@ namespace AcidRain.Tests
             fixture.Press(Keys.Down);
             fixture.Press(Keys.Down);
 
-            // A real press is handled inside the ScreenManager's update, so the treasure chest the
-            // treasures screen switches on updates once before the screen does; Press comes before
-            // the frame, so the chest's update is run here.
-            fixture.InputScreen.HandleInput(GameFixture.KeysPressed(Keys.Enter));
-            ScreenManager.treasureChest.Update(new GameTime(System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1 / 60.0)));
+            // Enter on the keyboard the ScreenManager reads, as a user presses it.
+            GameFixture.Hold(Keys.Enter);
+            fixture.RunFrames(1);
+            GameFixture.Hold();
             fixture.RunUntil(() => fixture.Screens.Length == 1);
 
             Assert.IsType<TreasuresScreen>(fixture.Screens[0]);

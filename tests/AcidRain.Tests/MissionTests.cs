@@ -130,23 +130,6 @@ namespace AcidRain.Tests
             fixture.RunUntil(() => StaticGameStates.mapState == StaticGameStates.MapState.MainMap, 5);
         }
 
-        /// <summary>
-        /// The player throws one of his flares up the screen from where he stands; returns once it is in the air.
-        /// </summary>
-        void ThrowFlareUp()
-        {
-            int flares = StaticGameVariables.NumOfFlares;
-            fixture.RunUntil(() =>
-            {
-                GameFixture.Hold(Keys.Up);
-                fixture.RunFrames(2);
-                GameFixture.Hold();
-                fixture.RunFrames(10);
-                return StaticGameVariables.NumOfFlares < flares;
-            }, 200);
-            fixture.RunUntil(() => StaticGameVariables.BringHeliToThrownFlare, 120);
-        }
-
         [Fact]
         public void FatherAndSonLedToTheBasketCompleteTheMissionWithItsCinematicFlareAndCoin()
         {
@@ -157,7 +140,8 @@ namespace AcidRain.Tests
             Assert.Equal(MissionManager.InMissionState.On, missionManager.inMissionState);
             Assert.Equal(Helicopter.SeekState.SeekActor, Helicopter.seekState);
 
-            ThrowFlareUp();
+            // A new game has no flare: the player at the pickup zone brings the basket.
+            Assert.Equal(0, StaticGameVariables.NumOfFlares);
             fixture.RunUntil(() => !helicopter.basketRect.IsEmpty, 2000);
 
             // Father and son have been found; they follow the player by the basket and step in.

@@ -27,10 +27,6 @@ namespace AcidRain.Tests
         /// </summary>
         void StartGameplay()
         {
-            // The rain tests the tree canopies (issue 5 "The world" plants them).
-            if (FrontOfPlayer.Trees == null)
-                FrontOfPlayer.Trees = new FrontOfPlayer.Tree[0];
-
             fixture.StartGameplay();
             fixture.RunFrames(1);
 

@@ -109,16 +109,16 @@ namespace AcidRain.Tests
             Assert.Equal(Player.AnimationState.StandThrowFlare, player.animationState);
             fixture.RunUntil(() => StaticGameVariables.NumOfFlares == 0, 120);
 
-            Vector2 thrownFrom = player.ThrownFlarePos;
+            Vector2 thrownFrom = player.FlareFirePos;
             fixture.RunFrames(20);
             Assert.True(StaticGameVariables.BringHeliToThrownFlare);
-            Assert.True(player.ThrownFlarePos.Y < thrownFrom.Y, "the flare flies up the screen");
+            Assert.True(player.FlareFirePos.Y < thrownFrom.Y, "the flare flies up the screen");
 
             // It lands: its position holds.
             fixture.RunFrames(120);
-            Vector2 landed = player.ThrownFlarePos;
+            Vector2 landed = player.FlareFirePos;
             fixture.RunFrames(30);
-            Assert.Equal(landed, player.ThrownFlarePos);
+            Assert.Equal(landed, player.FlareFirePos);
 
             // While it burns no second flare can be thrown.
             GameFixture.Hold(Keys.Up);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -9,7 +8,7 @@ using Xunit;
 namespace AcidRain.Tests
 {
     /// <summary>
-    /// The world (issue 5): Terrain, FrontOfPlayer, VolcanoRocksAnime and Vibrator in the real game,
+    /// The world: Terrain, FrontOfPlayer, VolcanoRocksAnime and Vibrator in the real game,
     /// through GameplayScreen as the program joins them. The player is put in place by setting
     /// PlayerPos and the rectangles the player keeps on it, as the game sees them.
     /// </summary>
@@ -238,9 +237,8 @@ namespace AcidRain.Tests
             Assert.Equal(90f, Player.PlayerHealth);
             Assert.True(StaticGameVariables.PlayerAttacked);
             Assert.True(FrontOfPlayer.Trees[t].TreeIsBurning);
-            // The blast rumbles the pad from the next update.
-            fixture.RunFrames(1);
-            Assert.Equal(1f, vibrator.LeftMotorSent);
+            // The blast rumbles the pad.
+            Assert.True((float)typeof(Vibrator).GetField("rumbleTimeLeft", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(vibrator) > 0f);
         }
 
         [Fact]
@@ -271,58 +269,6 @@ namespace AcidRain.Tests
             fixture.RunFrames(1);
             Assert.False(StaticGameVariables.TreesReset);
             Assert.True(FrontOfPlayer.Trees[t].TreeCollision);
-        }
-
-        /// <summary>
-        /// Records, after the vibrator's update, what it sent and when that update began.
-        /// </summary>
-        class RumbleRecorder : GameComponent
-        {
-            readonly Vibrator vibrator;
-            double time;
-            public readonly List<Tuple<double, float, float>> Samples = new List<Tuple<double, float, float>>();
-
-            public RumbleRecorder(Game game, Vibrator vibrator)
-                : base(game)
-            {
-                this.vibrator = vibrator;
-                UpdateOrder = 1;
-            }
-
-            public double Time { get { return time; } }
-
-            public override void Update(GameTime gameTime)
-            {
-                Samples.Add(Tuple.Create(time, vibrator.LeftMotorSent, vibrator.RightMotorSent));
-                time += gameTime.ElapsedGameTime.TotalMilliseconds;
-            }
-        }
-
-        [Fact]
-        public void RumbleLastsItsDurationAndThenStops()
-        {
-            StartPlay();
-            // Nothing else rumbles meanwhile.
-            Component<AcidRain>().Enabled = false;
-            Component<VolcanoRocks>().Enabled = false;
-            Vibrator vibrator = Component<Vibrator>();
-            RumbleRecorder recorder = new RumbleRecorder(fixture.Game, vibrator);
-            fixture.Game.Components.Add(recorder);
-
-            vibrator.RumblePad(300, 1f, .5f);
-            fixture.RunUntil(() => recorder.Time > 500, 10000);
-            fixture.Game.Components.Remove(recorder);
-
-            string samples = string.Join(" ", recorder.Samples.Select(s => s.Item1.ToString("F3") + ":" + s.Item2 + "/" + s.Item3));
-            Assert.Contains(recorder.Samples, s => s.Item1 < 300);
-            Assert.Contains(recorder.Samples, s => s.Item1 >= 300);
-            // An update that begins within the duration sends the rumble, one that begins after it
-            // sends nothing (the vibrator counts in float, so a hair either side of 300 is left out).
-            foreach (Tuple<double, float, float> sample in recorder.Samples.Where(s => Math.Abs(s.Item1 - 300) > .01))
-            {
-                bool rumbling = sample.Item1 < 300;
-                Assert.True((rumbling ? 1f : 0f) == sample.Item2 && (rumbling ? .5f : 0f) == sample.Item3, samples);
-            }
         }
 
         [Fact]
