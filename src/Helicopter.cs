@@ -289,9 +289,9 @@ namespace AcidRain
         }
 
         /// <summary>
-        /// What the helicopter flies to: a thrown flare first, then the pickup zone with the
-        /// player on it, then what seekState names. chase is set where it flies straight there
-        /// whatever the distance.
+        /// What the helicopter flies to: a thrown flare first, then the pickup zone for the final
+        /// rescue or with the player on it, then what seekState names. chase is set where it
+        /// flies straight there whatever the distance.
         /// </summary>
         private Vector2 FindTarget(out bool chase)
         {
@@ -313,7 +313,7 @@ namespace AcidRain
                 heliWanderTrackingValue = heliWanderTrackingValueReset;
             }
 
-            if (PlayerAtPickUpZone())
+            if (seekState == SeekState.SeekFinalRescue || PlayerAtPickUpZone())
             {
                 chase = true;
                 return new Vector2(Terrain.PickUpZoneRect.Center.X, Terrain.PickUpZoneRect.Center.Y);
@@ -341,9 +341,6 @@ namespace AcidRain
                     return Terrain.caveOutsidePos;
                 case SeekState.SeekFlyAway:
                     return flyAwayPos;
-                case SeekState.SeekFinalRescue:
-                    chase = true;
-                    return new Vector2(Terrain.PickUpZoneRect.Center.X, Terrain.PickUpZoneRect.Center.Y);
                 default:
                     return Player.PlayerPos;
             }
