@@ -262,7 +262,7 @@ namespace AcidRain
         }
 
         /// <summary>
-        /// Picks the nearest of the player and the people within enemyChaseDistance.
+        /// Picks the player when he is within enemyChaseDistance, else the nearest person within it.
         /// </summary>
         bool FindQuarry()
         {
@@ -273,12 +273,8 @@ namespace AcidRain
             bool found = false;
             chaseActor = null;
 
-            float playerDistance = Vector2.Distance(enemyPos, Player.PlayerPos);
-            if (playerDistance < nearestDistance)
-            {
-                nearestDistance = playerDistance;
-                found = true;
-            }
+            if (Vector2.Distance(enemyPos, Player.PlayerPos) < enemyChaseDistance)
+                return true;
 
             foreach (Actor actor in actorManager.actorList)
             {

@@ -241,6 +241,13 @@ namespace AcidRain.Tests
             EnterCave();
             Player player = Component<Player>();
             Actor child = actorManager.actorList.Single(a => a.actorType == "InjuredChild");
+
+            // The bear hunts the player, not the child who cannot walk, while the player stays at the entrance.
+            Enemy bear = actorManager.enemyList.Single(e => e.enemyChaseDistance == 10000);
+            float bearToPlayer = Vector2.Distance(bear.enemyPos, Player.PlayerPos);
+            fixture.RunFrames(900);
+            Assert.True(child.ActorHealth > 0f && actorManager.actorList.Contains(child));
+            Assert.True(Vector2.Distance(bear.enemyPos, Player.PlayerPos) < bearToPlayer);
             PlayerAt(child.actorPos);
             fixture.RunUntil(() => player.rescueState == Player.RescueState.CarryChild, 5);
 
