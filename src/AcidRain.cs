@@ -138,7 +138,7 @@ namespace AcidRain
                     // Drop count grows as the camera zooms out: scale 0.5 gives (100 - 50) * 2 =
                     // 100 drops. Scale 0.95 gives 5, which is not above startNumDrops, so the
                     // previous count is kept.
-                    numofRainDrops = (int)(100-(ScreenManager.Camera.scale * 100)) * 2;
+                    numofRainDrops = Math.Min((int)(100-(ScreenManager.Camera.scale * 100)) * 2, MaxRainDrops);
                 }
             }
             else
@@ -148,8 +148,7 @@ namespace AcidRain
 
 
             // Only the first numofRainDrops slots are updated and drawn. The array holds
-            // MaxRainDrops (165), so the count must stay within that. By the formula, a scale
-            // below about 0.175 gives more than 165 and runs past the array.
+            // MaxRainDrops (165), and the count is held to that below a scale of about 0.175.
             for (int i = 0; i < numofRainDrops; i++)
             {
                 acidRain[i].UpdateFrame(elapsed);
@@ -197,7 +196,8 @@ namespace AcidRain
 
         /// <summary>
         /// Sends a drop back above the world using the same spawn rule as LoadContent. Unlike
-        /// LoadContent, the Y offset does not subtract the texture height.
+        /// LoadContent, the Y offset does not subtract the texture height. The shared hit box goes
+        /// with it, so the checks after a hit no longer see the drop where it hit.
         /// </summary>
         public void ResetAcidRain(int i)
         {
@@ -212,7 +212,8 @@ namespace AcidRain
             }
             acidRain[i].Position.Y = GameplayScreen.WorldRectangle.Top - Engine.Random.Next(200);
             acidRain[i].Yspeed = 5 + Engine.Random.Next(5);
-
+            animatedAcidRainRect.X = (int)acidRain[i].Position.X;
+            animatedAcidRainRect.Y = (int)acidRain[i].Position.Y;
         }
 
         /// <summary>
@@ -283,8 +284,8 @@ namespace AcidRain
             // Actors and acid rain
             for (int j = 0; j < actorManager.actorList.Count; j++)
             {
-                // One drop can hit several actors in the same pass. Each one takes damage, because
-                // the loop keeps going after ResetAcidRain.
+                // The loop goes on after ResetAcidRain, but the hit box has gone up with the drop,
+                // so the drop hurts only the first actor it hits.
                 if (actorManager.actorList[j].ActorCollisionRect.Intersects(animatedAcidRainRect))
                 {
                     actorManager.actorList[j].ActorHealth -= acidRainDamage;

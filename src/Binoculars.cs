@@ -249,7 +249,7 @@ namespace AcidRain
                 spriteBatch.DrawString(font, closeString, new Vector2(titleSafeArea.Right - closeOrigin.X, titleSafeArea.Bottom - closeOrigin.Y / 2 - 4), Color.White, 0, closeOrigin, 1, SpriteEffects.None, 0);
 
                 if (IsButtonBPressed)
-                    spriteBatch.Draw(ScreenManager.ButtonBPressed, buttonBPos, null, Color.White, 0, buttonBOrigin, 1, SpriteEffects.None, 0);
+                    spriteBatch.Draw(ScreenManager.ButtonBPressed, new Vector2(buttonBPos.X - closeOrigin.X, buttonBPos.Y), null, Color.White, 0, buttonBOrigin, 1, SpriteEffects.None, 0);
                 else
                     spriteBatch.Draw(ScreenManager.ButtonB, new Vector2(buttonBPos.X - closeOrigin.X, buttonBPos.Y), null, Color.White, 0, buttonBOrigin, 1, SpriteEffects.None, 0);
                 

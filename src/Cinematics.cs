@@ -30,6 +30,7 @@ namespace AcidRain
 
         // Gamepad State
         GamePadState prevState;
+        KeyboardState prevKeyState;
 
         // Timer for PressAtoContinue
         float timer = 0;
@@ -281,14 +282,22 @@ namespace AcidRain
             // Set Timer, if timerOff is true
             timer += elapsed;
             // With timerOff set, the overlay closes itself about 4 seconds after the last reset,
-            // as if Continue had been pressed. The timer keeps running either way and is cleared
-            // only by CinematicsReset.
+            // as if Continue had been pressed: with a chest shown, the chest fades first. The
+            // timer keeps running either way and is cleared only by CinematicsReset.
             if (timerOff)
             {                
                 if (timer >= 4.0f)
                 {
-                    IsButtonAPressed = true;
-                    screenState = ScreenState.ScreenOff;
+                    if (playChestAnime == true)
+                    {
+                        chestOn = false;
+                        ScreenManager.treasureChest.treasureAnimState = TreasureChest.TreasureAnimState.none;
+                    }
+                    else
+                    {
+                        IsButtonAPressed = true;
+                        screenState = ScreenState.ScreenOff;
+                    }
                 }
             }
 
@@ -296,14 +305,14 @@ namespace AcidRain
             /////////////////////////  KEYBOARD AND GAMEPAD     ///////////////////
 
             GamePadState currentState = GamePad.GetState((PlayerIndex)playerIndex);
+            KeyboardState currentKeyState = Keyboard.GetState();
 
             // Continue on A or Space
             if ((currentState.Buttons.A == ButtonState.Pressed &&
                 prevState.Buttons.A == ButtonState.Released) ||
-                (Keyboard.GetState().IsKeyDown(Keys.Space)))
+                (currentKeyState.IsKeyDown(Keys.Space) && prevKeyState.IsKeyUp(Keys.Space)))
             {
-                // Space is level-triggered and not edge-checked like the A button, so holding it
-                // repeats this branch, and the sound, every frame.
+                // Space is edge-checked like the A button, so holding it counts as one press.
                 audioManager.PlaySound("SelectA");
 
                 if (playChestAnime == true)
@@ -320,9 +329,10 @@ namespace AcidRain
                 }
             }
 
-            // Saving the pad state makes the next frame see only a fresh press of A as a new
-            // press.
+            // Saving the pad and keyboard states makes the next frame see only a fresh press of A
+            // or Space as a new press.
             prevState = currentState;
+            prevKeyState = currentKeyState;
             /////////////////////////////////////////////////////////////////////////////////
 
 

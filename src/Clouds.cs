@@ -111,6 +111,7 @@ namespace AcidRain
             else
             {
                 lightningMode = false;
+                lightningCounter = 0;
             }
 
 
@@ -126,13 +127,13 @@ namespace AcidRain
                         // re-enters fully hidden beyond the left.
                         if (worldClouds[i].Position.X > GameplayScreen.WorldRectangle.Right + (512 * worldClouds[i].Scale))
                         {
+                            // Dividing by the camera scale enlarges clouds the further out the
+                            // camera is: 4 at scale 0.5 gives 8.
+                            worldClouds[i].Scale = Engine.RandomBetween(2.0f, 6.0f) / ScreenManager.Camera.scale;
                             worldClouds[i].Position.X = GameplayScreen.WorldRectangle.Left - (512 * worldClouds[i].Scale);
                             worldClouds[i].Position.Y = Engine.RandomBetween(GameplayScreen.WorldRectangle.Top,
                                 GameplayScreen.WorldRectangle.Bottom - (512 * worldClouds[i].Scale));
                             worldClouds[i].Xspeed = Engine.Random.Next(1, 5);
-                            // Dividing by the camera scale enlarges clouds the further out the
-                            // camera is: 4 at scale 0.5 gives 8.
-                            worldClouds[i].Scale = Engine.RandomBetween(2.0f, 6.0f) / ScreenManager.Camera.scale;
                             // The counter is shared by all clouds, so every second wrap, from
                             // whichever cloud, comes in unflipped.
                             cloudFlipCount++;

@@ -940,6 +940,9 @@ namespace AcidRain
                 terrain.riverSoundCue.Dispose();
                 terrain.riverSoundCue = null;
             }
+            // So are the cave's ambience, flare and light beam loops, when the game is left in the
+            // cave.
+            CaveAudioOffAndMapTransitionEffect();
 
             CleanupGameComponents();
 

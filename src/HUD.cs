@@ -267,8 +267,8 @@ namespace AcidRain
                 ankhScale = 1;
             }
             // The timer is set to 1 when a dead companion is found in Draw. Both death effects
-            // emit every frame until it drops below zero.
-            if (actorDeathParticleTimer >= 0)
+            // emit every frame until it runs down to zero.
+            if (actorDeathParticleTimer > 0)
             {
                 actorDeathParticleTimer -= elapsedTime;
                 UpdateActorAnkhDeath(actorDeathAnkhPos);
@@ -335,6 +335,8 @@ namespace AcidRain
                 }
 
 
+                actorAnkPosFinal = new Vector2(actorAnkhPosStart.X, actorAnkhPosStart.Y + i * 70);
+
                 // Records where the death effects start. The timer set here is counted down in
                 // Update.
                 if (actor.removeDeadActor)
@@ -343,8 +345,6 @@ namespace AcidRain
                     actorDeathAnkhPos = actorAnkPosFinal;
                     actorDeathPos = actor.actorPos;
                 }
-
-                actorAnkPosFinal = new Vector2(actorAnkhPosStart.X, actorAnkhPosStart.Y + i * 70);
 
                 if (actor.actorState == Actor.ActorState.Evade)
                 {

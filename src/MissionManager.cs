@@ -1609,7 +1609,7 @@ namespace AcidRain
 
                 spriteBatch.DrawString(font, moveString,
                     new Vector2(moveStringPos.X + 1, moveStringPos.Y + 2),
-                    new Color(0, 0, 0, 0), 0, moveOrigin, pulsate - 0.2f,
+                    new Color(0, 0, 0, 255), 0, moveOrigin, pulsate - 0.2f,
                     SpriteEffects.None, 0);
 
                 spriteBatch.DrawString(font, moveString,

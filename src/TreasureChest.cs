@@ -815,6 +815,7 @@ namespace AcidRain
             handShake.coinSpin.Reset();
             handShake.coinSpin.Play();
 
+            heart.coinSpinPos = heartSpinPos;
             heart.coinFlipSndOn = true;
             heart.coinSpinAlpha = 0f;
             heart.drawSpinAnim = true;
@@ -825,6 +826,7 @@ namespace AcidRain
             heart.coinSpin.Reset();
             heart.coinSpin.Play();
 
+            medical.coinSpinPos = medicalSpinPos;
             medical.coinFlipSndOn = true;
             medical.coinSpinAlpha = 0f;
             medical.drawSpinAnim = true;
@@ -835,6 +837,7 @@ namespace AcidRain
             medical.coinSpin.Reset();
             medical.coinSpin.Play();
 
+            injuredChild.coinSpinPos = injuredChildSpinPos;
             injuredChild.coinFlipSndOn = true;
             injuredChild.coinSpinAlpha = 0f;
             injuredChild.drawSpinAnim = true;
@@ -845,6 +848,7 @@ namespace AcidRain
             injuredChild.coinSpin.Reset();
             injuredChild.coinSpin.Play();
 
+            throughDarkness.coinSpinPos = throughDarknessSpinPos;
             throughDarkness.coinFlipSndOn = true;
             throughDarkness.coinSpinAlpha = 0f;
             throughDarkness.drawSpinAnim = true;
@@ -855,6 +859,7 @@ namespace AcidRain
             throughDarkness.coinSpin.Reset();
             throughDarkness.coinSpin.Play();
 
+            groupCoin.coinSpinPos = groupCoinSpinPos;
             groupCoin.coinFlipSndOn = true;
             groupCoin.coinSpinAlpha = 0f;
             groupCoin.drawSpinAnim = true;

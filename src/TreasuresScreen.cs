@@ -398,9 +398,9 @@ namespace AcidRain
                 }
                 else
                 {
-                    spriteBatch.DrawString(font, moveString, new Vector2(moveStringPos.X + 1, moveStringPos.Y + 2), new Color(0f, 0f, 0f, TransitionAlpha), 0,
+                    spriteBatch.DrawString(font, moveString, new Vector2(moveStringPos.X + 1, moveStringPos.Y + 2), new Color(0, 0, 0, TransitionAlpha), 0,
                         moveOrigin, pulsate - 0.2f, SpriteEffects.None, 0);
-                    spriteBatch.DrawString(font, moveString, moveStringPos, new Color(1f, 1f, 1f, TransitionAlpha), 0,
+                    spriteBatch.DrawString(font, moveString, moveStringPos, new Color(255, 255, 255, TransitionAlpha), 0,
                         moveOrigin, pulsate - 0.2f, SpriteEffects.None, 0);
 
                     // Draw the thumbstick

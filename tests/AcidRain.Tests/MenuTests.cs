@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
@@ -226,9 +227,21 @@ namespace AcidRain.Tests
         }
 
         [Fact]
-        public void PauseQuitAsksThenReturnsToTheMainMenu()
+        public void PauseQuitInTheCaveAsksThenReturnsToTheMainMenuWithTheCaveSoundsStopped()
         {
-            fixture.StartGameplay();
+            GameplayScreen gameplay = fixture.StartGameplay();
+            Player player = fixture.Game.Components.OfType<Player>().Single();
+            StaticGameStates.mapState = StaticGameStates.MapState.MainMap;
+            StaticGameVariables.CaveCollisionOn = true;
+            Rectangle caveMouth = fixture.Game.Components.OfType<Terrain>().Single().caveOutsideRect;
+            Player.PlayerPos = new Vector2(caveMouth.Center.X, caveMouth.Center.Y);
+            Player.playerAlpha = 1f;
+            FieldInfo caveScary = typeof(GameplayScreen).GetField("caveScaryCue", BindingFlags.NonPublic | BindingFlags.Instance);
+            fixture.RunUntil(() => caveScary.GetValue(gameplay) != null, 10);
+            Cue ambience = (Cue)caveScary.GetValue(gameplay);
+            Cue flare = player.FlareBurnCue;
+            Assert.True(ambience.IsPlaying);
+
             fixture.Press(Keys.Escape);
             fixture.RunUntil(() => fixture.InputScreen is PauseMenuScreen);
 
@@ -241,6 +254,8 @@ namespace AcidRain.Tests
             Assert.Equal(new[] { typeof(BackgroundScreen), typeof(MainMenuScreen) },
                          fixture.Screens.Select(s => s.GetType()).ToArray());
             Assert.Empty(fixture.Game.Components.OfType<Player>());
+            Assert.True(ambience.IsDisposed);
+            Assert.True(flare.IsDisposed);
         }
     }
 }

@@ -130,8 +130,10 @@ namespace AcidRain.Tests
             fixture.RunUntil(() => StaticGameStates.mapState == StaticGameStates.MapState.MainMap, 5);
         }
 
-        [Fact]
-        public void FatherAndSonLedToTheBasketCompleteTheMissionWithItsCinematicFlareAndCoin()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FatherAndSonLedToTheBasketCompleteTheMissionWithItsCinematicFlareAndCoin(bool closedByTimer)
         {
             Vector2 zone = Centre(Terrain.PickUpZoneRect);
             StartMission(StaticGameStates.MissionState.FatherAndSon, zone + new Vector2(0f, 150f));
@@ -148,27 +150,49 @@ namespace AcidRain.Tests
             father.actorPos = Player.PlayerPos + new Vector2(250f, 100f);
             son.actorPos = Player.PlayerPos + new Vector2(-250f, 100f);
             int flares = StaticGameVariables.NumOfFlares;
+            typeof(Cinematics).GetField("timerOff", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(missionManager.fatherAndSonCinematic, closedByTimer);
             fixture.RunUntil(() => missionManager.fatherAndSonCinematic.Visible, 1500);
             Assert.Equal(2, StaticGameVariables.NumOfRescuesPerMission);
             Assert.Equal(flares + 1, StaticGameVariables.NumOfFlares);
             Assert.Equal(GameMessage.MessageChoice.FatherAndSonReward, gameMessage.messageChoice);
 
-            // The chest gives the coin; Continue (Space, held as the cinematic reads it) closes it.
+            // The chest gives the coin; Continue (Space, held as the cinematic reads it), or the
+            // cinematic's timer as if it were pressed, closes the chest and then the cinematic.
             fixture.RunUntil(() => StaticGameVariables.TreasureHandShake, 60);
             fixture.RunFrames(30);
-            GameFixture.Hold(Keys.Space);
+            GameFixture.Hold(closedByTimer ? new Keys[0] : new[] { Keys.Space });
             fixture.RunFrames(1);
             GameFixture.Hold();
-            fixture.RunUntil(() => StaticGameStates.missionState == StaticGameStates.MissionState.CaveEntrance, 300);
+            fixture.RunUntil(() => StaticGameStates.missionState == StaticGameStates.MissionState.CaveEntrance, 600);
             Assert.True(StaticGameVariables.FatherAndSonComplete);
             Assert.Equal(flares + 1, StaticGameVariables.NumOfFlares);
             Assert.False(missionManager.fatherAndSonCinematic.Visible);
+            Assert.False(ScreenManager.treasureChest.Visible);
 
             // The next mission is set up: its briefing, and the helicopter is to lead the player to the cave.
             fixture.RunFrames(1);
             Assert.Equal(MissionManager.InMissionState.CaveMission, missionManager.inMissionState);
             Assert.Equal(Dialog.DialogSequence.CaveEntrance, dialog.dialogSequence);
             Assert.True(StaticGameVariables.CaveCollisionOn);
+        }
+
+        [Fact]
+        public void EachCoinSpinsUpFromItsOwnPlaceEveryTimeTheChestOpens()
+        {
+            fixture.StartGameplay();
+            TreasureChest chest = ScreenManager.treasureChest;
+            TreasureChest.treasureCoin heart = Field<TreasureChest.treasureCoin>(chest, "heart");
+            Vector2 spinPos = Field<Vector2>(chest, "heartSpinPos");
+            chest.treasureAnimState = TreasureChest.TreasureAnimState.heartCoin;
+            chest.Enabled = chest.Visible = true;
+            fixture.RunUntil(() => heart.coinSpinPos != spinPos, 1500);
+
+            // The chest closes and is ready to open again: the coin spins where it spun the first time.
+            ScreenManager.TreasureChestFadeOut = true;
+            fixture.RunUntil(() => heart.drawSpinAnim, 600);
+            ScreenManager.TreasureChestFadeOut = false;
+            Assert.Equal(spinPos, heart.coinSpinPos);
         }
 
         [Fact]

@@ -200,14 +200,20 @@ namespace AcidRain.Tests
             Assert.True(player.DeathCinematic.Enabled);
             Assert.True(player.DeathCinematic.gameScreenSmoke.Visible);
 
-            // Its Continue closes it and the player gets up with full health.
+            // Its Continue closes it and the player gets up with full health; Space held on is
+            // one press.
             fixture.RunFrames(20);
             GameFixture.Hold(Keys.Space);
-            fixture.RunFrames(2);
-            GameFixture.Hold();
             fixture.RunUntil(() => !player.DeathCinematic.Visible, 120);
+            GameFixture.Hold();
             Assert.Equal(Player.PlayerMaxHealth, Player.PlayerHealth);
             Assert.NotEqual(Player.AnimationState.Death, player.animationState);
+
+            // So the next death's cinematic waits for its own Continue.
+            Player.PlayerHealth = 0f;
+            fixture.RunUntil(() => player.DeathCinematic.Visible, 60 * 6);
+            fixture.RunFrames(60);
+            Assert.True(player.DeathCinematic.Visible);
         }
 
         [Fact]

@@ -200,6 +200,10 @@ namespace AcidRain.Tests
             Vector2 inTent = GameplayScreen.PlayerStartPos;
             Assert.Equal(0f, DropOnPlayer(new Vector2(inTent.X - 10, tent.Top - 60), inTent, out stoppedAt));
             Assert.True(stoppedAt < tent.Top + 10);
+
+            // Zoomed out past what the drops can fill, the rain falls with every drop it holds.
+            ScreenManager.Camera.scale = 0.1f;
+            Assert.Null(Record.Exception(() => fixture.RunFrames(2)));
         }
 
         [Fact]
