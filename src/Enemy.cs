@@ -270,7 +270,6 @@ namespace AcidRain
                 return false;
 
             float nearestDistance = enemyChaseDistance;
-            bool found = false;
             chaseActor = null;
 
             if (Vector2.Distance(enemyPos, Player.PlayerPos) < enemyChaseDistance)
@@ -286,10 +285,9 @@ namespace AcidRain
                 {
                     nearestDistance = distance;
                     chaseActor = actor;
-                    found = true;
                 }
             }
-            return found;
+            return chaseActor != null;
         }
 
         bool QuarryStillInReach()
