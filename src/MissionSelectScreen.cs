@@ -342,32 +342,32 @@ namespace AcidRain
         /// <summary>
         /// Event handler for when the fatherAndSonMenuEntry is selected.
         /// </summary>
-        void FatherAndSonMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void FatherAndSonMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // The choice is stored in the static field before the shared handler runs, so it is
             // already set when gameplay starts. Each handler below follows the same pattern.
             selectMissionEnum = SelectMissionEnum.FatherAndSon;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the caveEntranceMenuEntry is selected.
         /// </summary>
-        void CaveEntranceMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void CaveEntranceMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.CaveEntrance;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the injuredChildMenuEntry is selected.
         /// </summary>
-        void InjuredChildMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void InjuredChildMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.InjuredChild;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
          
         }
 
@@ -375,99 +375,99 @@ namespace AcidRain
         /// <summary>
         /// Event handler for when the deeperStillMenuEntry is selected.
         /// </summary>
-        void DeeperStillMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void DeeperStillMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.CaveDeeperStill;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the motherAndScoutsMenuEntry is selected.
         /// </summary>
-        void MotherAndScoutsMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void MotherAndScoutsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.MotherAndScouts;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the injuredManMenuEntry is selected.
         /// </summary>
-        void InjuredManMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void InjuredManMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.InjuredMan;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the groupSaveMenuEntry is selected.
         /// </summary>
-        void GroupSaveMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void GroupSaveMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.GroupSave;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the deepEchoesMenuEntry is selected.
         /// </summary>
-        void DeepEchoesMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void DeepEchoesMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.CaveDeepEchoes;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the spreadOutMenuEntry is selected.
         /// </summary>
-        void SpreadOutMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void SpreadOutMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.SpreadOut;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the multipleInjuriesMenuEntry is selected.
         /// </summary>
-        void MultipleInjuriesMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void MultipleInjuriesMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.MultipleInjuries;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
         /// <summary>
         /// Event handler for when the singleManMenuEntry is selected.
         /// </summary>
-        void SingleManMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void SingleManMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.SingleMan;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the throughDarknessMenuEntry is selected.
         /// </summary>
-        void ThroughDarknessMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void ThroughDarknessMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.CaveThroughDarkness;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
         /// <summary>
         /// Event handler for when the finalMissionMenuEntry is selected.
         /// </summary>
-        void FinalMissionHeroMenuEntrySelected(object sender, PlayerIndexEventArgs playerIndex)
+        void FinalMissionHeroMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             selectMissionEnum = SelectMissionEnum.FinalMission;
-            SelectMissionOn360(selectMissionEnum, sender, playerIndex);
+            SelectMissionOn360(selectMissionEnum, sender, e);
         }
 
 
