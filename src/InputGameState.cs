@@ -20,12 +20,12 @@ namespace AcidRain
         /// <summary>
         /// These arrays of four are indexed by (int)PlayerIndex, from One = 0 to Four = 3.
         /// </summary>
-        private GamePadState[] oldGamePads = new GamePadState[4];
-        private GamePadState[] newGamePads = new GamePadState[4];
+        private GamePadState[] oldGamePads = new GamePadState[InputState.MaxInputs];
+        private GamePadState[] newGamePads = new GamePadState[InputState.MaxInputs];
         private KeyboardState oldKeyboard;
         private KeyboardState newKeyboard;
-        private float[] leftVibration = new float[4];
-        private float[] rightVibration = new float[4];
+        private float[] leftVibration = new float[InputState.MaxInputs];
+        private float[] rightVibration = new float[InputState.MaxInputs];
 
         /// <summary>
         /// The only instance is Global.
