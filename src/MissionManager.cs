@@ -641,7 +641,7 @@ namespace AcidRain
                             // acts as a solid wall.
                             if (Player.PlayerRockCollisionRect.Intersects(caveEntranceBlockade))
                             {
-                                Vector2 depth = GameplayScreen.CalcualteMinimumTranslationDistance(Player.PlayerRockCollisionRect, new Rectangle(3540, 1890, 20, 320));
+                                Vector2 depth = GameplayScreen.CalcualteMinimumTranslationDistance(Player.PlayerRockCollisionRect, caveEntranceBlockade);
                                 Player.PlayerPos += depth;
                             }
 
