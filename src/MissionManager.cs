@@ -815,7 +815,7 @@ namespace AcidRain
                         {
                             StaticGameStates.missionState = StaticGameStates.MissionState.MotherAndScouts;
                             Helicopter.heliSndFadeOut = false;
-                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, 10f);
+                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, everyoneRescuedDelay);
                             StaticGameVariables.CaveDeeperStillComplete = true;
                             MissionResetandSave();
                             ChecksForFinalMission();
@@ -947,7 +947,7 @@ namespace AcidRain
                         {
                             StaticGameStates.missionState = StaticGameStates.MissionState.GroupSave;
                             Helicopter.heliSndFadeOut = false;
-                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, 10f);
+                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, everyoneRescuedDelay);
                             StaticGameVariables.InjuredManComplete = true;
                             MissionResetandSave();
                             ChecksForFinalMission();
@@ -1134,7 +1134,7 @@ namespace AcidRain
                         {
                             StaticGameStates.missionState = StaticGameStates.MissionState.SpreadOut;
                             Helicopter.heliSndFadeOut = false;
-                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, 10f);
+                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, everyoneRescuedDelay);
                             StaticGameVariables.CaveDeepEchoesComplete = true;
                             MissionResetandSave();
                             ChecksForFinalMission();
@@ -1187,7 +1187,7 @@ namespace AcidRain
                         {
                             StaticGameStates.missionState = StaticGameStates.MissionState.MultipleInjuries;
                             Helicopter.heliSndFadeOut = false;
-                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, 10f);
+                            gameMessage.GameMessageStart(GameMessage.MessageChoice.EveryoneRescued, true, everyoneRescuedDelay);
                             StaticGameVariables.SpreadOutComplete = true;
                             MissionResetandSave();
                             ChecksForFinalMission();
