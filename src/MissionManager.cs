@@ -62,7 +62,7 @@ namespace AcidRain
         bool unPauseGame = false;
 
         float handTimer = 0f;
-        bool test = false;
+        bool lastRemoveDeadActor = false;
         bool startTutorial = false;
 
         Texture2D handShake, injuredChild, heart, group, medical, darkness;
@@ -714,11 +714,11 @@ namespace AcidRain
                             Helicopter.seekState = Helicopter.SeekState.SeekActor;
                         }
 
-                        // test records the last actor's removeDeadActor value and is not read
+                        // lastRemoveDeadActor keeps the last actor's value and is not read
                         // here.
                         foreach (Actor actor in actorManager.actorList)
                         {
-                            test = actor.removeDeadActor;
+                            lastRemoveDeadActor = actor.removeDeadActor;
                             DropAndCarryChild(actor);
                         }    
 
