@@ -2140,11 +2140,7 @@ namespace AcidRain
 
         public void UpdateRescueAnkhParticles(Vector2 rescueCelPos)
         {
-            Vector2 emitAcidRainPos = Vector2.Zero;
-            emitAcidRainPos.X = rescueCelPos.X;
-            emitAcidRainPos.Y = rescueCelPos.Y;
-
-            ankhParticles.AddParticles(emitAcidRainPos);
+            ankhParticles.AddParticles(rescueCelPos);
         }
     }
 }
