@@ -68,8 +68,8 @@ namespace AcidRain
         public void LoadContent()
         {
 
-            float elapsed = 0.0f;
-            float sfor = 1.0f;
+            float rotation = 0.0f;
+            float scale = 1.0f;
             Vector2 nestSize = new Vector2(128, 102);
             Vector2 spiderNestSize = new Vector2(64, 42);
 
@@ -79,12 +79,12 @@ namespace AcidRain
             switch (enemyNestType)
             {
                 case "RoachNest":
-                    enemyNestAnime = new AnimatedTexture(nestSize, elapsed, sfor);
+                    enemyNestAnime = new AnimatedTexture(nestSize, rotation, scale);
                     enemyNestAnime.Load(content, "Background/Cave/RoachNest", 24, 20, 256, 204);
                     break;
 
                 case "SpiderNest":
-                    enemyNestAnime = new AnimatedTexture(spiderNestSize, elapsed, sfor);
+                    enemyNestAnime = new AnimatedTexture(spiderNestSize, rotation, scale);
                     enemyNestAnime.Load(content, "Background/Cave/SpiderNest", 24, 20, 128, 84);
                     break;
             }
