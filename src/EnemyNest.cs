@@ -70,8 +70,8 @@ namespace AcidRain
 
             float rotation = 0.0f;
             float scale = 1.0f;
-            Vector2 nestSize = new Vector2(128, 102);
-            Vector2 spiderNestSize = new Vector2(64, 42);
+            Vector2 nestOrigin = new Vector2(128, 102);
+            Vector2 spiderNestOrigin = new Vector2(64, 42);
 
 
             caveObjectsSheet = content.Load<Texture2D>("Background/Cave/CaveObjectsSheet");
@@ -79,12 +79,12 @@ namespace AcidRain
             switch (enemyNestType)
             {
                 case "RoachNest":
-                    enemyNestAnime = new AnimatedTexture(nestSize, rotation, scale);
+                    enemyNestAnime = new AnimatedTexture(nestOrigin, rotation, scale);
                     enemyNestAnime.Load(content, "Background/Cave/RoachNest", 24, 20, 256, 204);
                     break;
 
                 case "SpiderNest":
-                    enemyNestAnime = new AnimatedTexture(spiderNestSize, rotation, scale);
+                    enemyNestAnime = new AnimatedTexture(spiderNestOrigin, rotation, scale);
                     enemyNestAnime.Load(content, "Background/Cave/SpiderNest", 24, 20, 128, 84);
                     break;
             }
