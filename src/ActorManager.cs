@@ -925,13 +925,13 @@ namespace AcidRain
             bool faceForward = false;
             // How soon the enemy loses sight of the Actor after Actor ducks into foliage
             float giveUpDistance = 60.0f;
-            float detailCenter = 15.0f;
+            float circleCenter = 15.0f;
             string enemyName = "RoamingBear";
 
             // Add the enemy to the enemy list
             enemyList.Add(new Enemy(Game, content, this, enemyName, startPos, InCave, audioPitch, enemyScale,
                 wanderFocusPoint, wanderFocusRadius, faceForward, speed,
-                turnSpeed, chaseDistance, giveUpDistance, detailCenter, randomWanderSeed));
+                turnSpeed, chaseDistance, giveUpDistance, circleCenter, randomWanderSeed));
         }
         
         //

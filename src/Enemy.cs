@@ -71,8 +71,8 @@ namespace AcidRain
         bool faceForward;
         float giveUpDistance;
         // Half the side of the bear's body box at scale 1, in quarters: the box is
-        // 4 * detailCenter * enemyScale wide.
-        float detailCenter;
+        // 4 * circleCenter * enemyScale wide.
+        float circleCenter;
         Random wanderRandom;
 
         EnemyState enemyState = EnemyState.Wander;
@@ -103,7 +103,7 @@ namespace AcidRain
         public Enemy(Game game, ContentManager content, ActorManager actorManager, string enemyName,
             Vector2 startPos, bool inCave, float audioPitch, float enemyScale, Vector2 wanderFocusPoint,
             float wanderFocusRadius, bool faceForward, float speed, float turnSpeed, float chaseDistance,
-            float giveUpDistance, float detailCenter, int randomWanderSeed)
+            float giveUpDistance, float circleCenter, int randomWanderSeed)
         {
             this.actorManager = actorManager;
             this.enemyName = enemyName;
@@ -118,7 +118,7 @@ namespace AcidRain
             enemyTurnSpeed = turnSpeed;
             enemyChaseDistance = chaseDistance;
             this.giveUpDistance = giveUpDistance;
-            this.detailCenter = detailCenter;
+            this.circleCenter = circleCenter;
             wanderRandom = new Random(randomWanderSeed);
 
             spriteBatch = (SpriteBatch)game.Services.GetService(typeof(SpriteBatch));
@@ -341,7 +341,7 @@ namespace AcidRain
 
         void UpdateCollisionRect()
         {
-            int half = (int)(detailCenter * 2f * enemyScale);
+            int half = (int)(circleCenter * 2f * enemyScale);
             enemyCollisionRect = new Rectangle((int)enemyPos.X - half, (int)enemyPos.Y - half, half * 2, half * 2);
         }
 
