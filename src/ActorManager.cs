@@ -1013,7 +1013,7 @@ namespace AcidRain
             Vector2 particleDirection = Vector2.Zero;
             // The direction is (-sin, cos) of the heading, so heading 0 points along +Y and a
             // heading of pi/2 gives (-1, 0).
-            particleDirection = new Vector2((float)(-Math.Sin((double)(particleHeading))), (float)(Math.Cos((double)(particleHeading))));
+            particleDirection = new Vector2((float)(-Math.Sin(particleHeading)), (float)(Math.Cos(particleHeading)));
 
             // The position is copied into a new Vector2. Vector2 is a value type, so the generator
             // gets its own copy either way.
