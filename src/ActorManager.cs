@@ -388,9 +388,6 @@ namespace AcidRain
 
         public override void Update(GameTime gameTime)
         {
-            double elapsedTime = gameTime.ElapsedGameTime.TotalSeconds;
-
-
             #region Pickup Zone
             // Are the PickUp Zone flares on?
             // If so, play the flare and rescue pickup sounds once
