@@ -430,13 +430,13 @@ namespace AcidRain
                     SpriteEffects.None, 0f);
                 if (IsButtonAPressed)
                     spriteBatch.Draw(ScreenManager.ButtonAPressed,
-                        new Vector2(boxOrigin.X + 120, boxBounds.Center.Y - (float)(50)),
+                        new Vector2(boxOrigin.X + 120, boxBounds.Center.Y - 50f),
                         null, new Color(255, 255, 255, dialogAlpha), 0f, new Vector2(0, 0), 1,
                         SpriteEffects.None, 0f);
                 else
                 {
                     spriteBatch.Draw(ScreenManager.ButtonA,
-                        new Vector2(boxOrigin.X + 120, boxBounds.Center.Y - (float)(50)),
+                        new Vector2(boxOrigin.X + 120, boxBounds.Center.Y - 50f),
                         null, new Color(255, 255, 255, dialogAlpha), 0f, new Vector2(0, 0), 1,
                         SpriteEffects.None, 0f);
                 }
@@ -446,13 +446,13 @@ namespace AcidRain
                     SpriteEffects.None, 0f);
                 if (IsButtonBPressed)
                     spriteBatch.Draw(ScreenManager.ButtonBPressed,
-                        new Vector2(boxOrigin.X + 410, boxBounds.Center.Y - (float)(50)),
+                        new Vector2(boxOrigin.X + 410, boxBounds.Center.Y - 50f),
                         null, new Color(255, 255, 255, dialogAlpha), 0f, new Vector2(0, 0), 1,
                         SpriteEffects.None, 0f);
                 else
                 {
                     spriteBatch.Draw(ScreenManager.ButtonB,
-                        new Vector2(boxOrigin.X + 410, boxBounds.Center.Y - (float)(50)),
+                        new Vector2(boxOrigin.X + 410, boxBounds.Center.Y - 50f),
                         null, new Color(255, 255, 255, dialogAlpha), 0f, new Vector2(0, 0), 1,
                         SpriteEffects.None, 0f);
                 }

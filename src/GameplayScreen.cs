@@ -170,8 +170,8 @@ namespace AcidRain
 
             // The rectangle is screen size divided by camera scale, centred on the player.
             WorldRectangle = new Rectangle(
-                (int)(Player.PlayerPos.X + Player.PlayerRect.Width / ScreenManager.Camera.scale / (float)Player.playerScale / 2 - ScreenManager.screenBounds.Width / ScreenManager.Camera.scale / 2),
-                (int)(Player.PlayerPos.Y + Player.PlayerRect.Height / ScreenManager.Camera.scale / (float)Player.playerScale / 2 - ScreenManager.screenBounds.Height / ScreenManager.Camera.scale / 2),
+                (int)(Player.PlayerPos.X + Player.PlayerRect.Width / ScreenManager.Camera.scale / Player.playerScale / 2 - ScreenManager.screenBounds.Width / ScreenManager.Camera.scale / 2),
+                (int)(Player.PlayerPos.Y + Player.PlayerRect.Height / ScreenManager.Camera.scale / Player.playerScale / 2 - ScreenManager.screenBounds.Height / ScreenManager.Camera.scale / 2),
                 (int)(ScreenManager.screenBounds.Width / ScreenManager.Camera.scale),
                 (int)(ScreenManager.screenBounds.Height / ScreenManager.Camera.scale));
 
