@@ -384,7 +384,6 @@ namespace AcidRain
             Vector2 viewportSize = new Vector2(screenBounds.Width, screenBounds.Height);
 
             Vector2 textSize = dialogFont.MeasureString(dialog);
-            Vector2 textCenter = dialogFont.MeasureString(dialog) / 2;
 
             // The cloud is centred on the screen, then shifted by half the speaker offset. For
             // example, with a 1280x720 viewport, 400x100 text and the heli base offset (-300,
