@@ -569,15 +569,15 @@ namespace AcidRain
             if (gamePadState.IsConnected)
             {
                 Vector2 _leftThumbStick = gamePadState.ThumbSticks.Left;
-                Vector2 _leftThumbStickScreen = new Vector2(_leftThumbStick.Length() * binoculars.maxBinocSpeed, _leftThumbStick.Length() * binoculars.maxBinocSpeed);
+                Vector2 _leftThumbStickSpeed = new Vector2(_leftThumbStick.Length() * binoculars.maxBinocSpeed, _leftThumbStick.Length() * binoculars.maxBinocSpeed);
 
                 if (_leftThumbStick.Length() > 0.2f)
                 {
                     binoculars.IsLeftThumbStickPressed = true;
 
                     //add thumb stick velocities
-                    binoculars.BinocularView += new Vector2(_leftThumbStickScreen.X * gamePadState.ThumbSticks.Left.X,
-                                                _leftThumbStickScreen.Y * gamePadState.ThumbSticks.Left.Y * -1);
+                    binoculars.BinocularView += new Vector2(_leftThumbStickSpeed.X * gamePadState.ThumbSticks.Left.X,
+                                                _leftThumbStickSpeed.Y * gamePadState.ThumbSticks.Left.Y * -1);
 
                 }
                 else
