@@ -84,7 +84,7 @@ namespace AcidRain
         Texture2D rescueShot2;
         Texture2D rescueChildShot2;
         Texture2D rescueChildCarryShot2;
-        Texture2D caveShot1;
+        Texture2D caveShot2;
 
         public GenericParticleClass fullScreenSmoke;
         Vector2 smokePos;
@@ -310,8 +310,8 @@ namespace AcidRain
             rescueShot2 = content.Load<Texture2D>("Cinematics/RescueScene2");
             rescueChildShot2 = content.Load<Texture2D>("Cinematics/rescueChildShot2");
             rescueChildCarryShot2 = content.Load<Texture2D>("Cinematics/rescueChildCarryShot2");
-            caveShot1 = content.Load<Texture2D>("Cinematics/CaveShot2");
-            rescueStillShots.PlayStillShots(rescueShot2, rescueChildShot2, rescueChildCarryShot2, caveShot1);
+            caveShot2 = content.Load<Texture2D>("Cinematics/CaveShot2");
+            rescueStillShots.PlayStillShots(rescueShot2, rescueChildShot2, rescueChildCarryShot2, caveShot2);
 
 
             // Load fonts and textures used by menu screens.
