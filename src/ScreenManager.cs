@@ -151,7 +151,7 @@ namespace AcidRain
             // Game components draw in ascending DrawOrder. The smoke (1), clouds and cinematics
             // (2) draw beneath the screens drawn here (4), and the treasure chest (30) draws above
             // them.
-            DrawOrder = 04;
+            DrawOrder = 4;
         }
 
 
