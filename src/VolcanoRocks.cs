@@ -94,14 +94,14 @@ namespace AcidRain
                 true, 80, 100, true, 10, 50, 0, 0);
             Game.Components.Add(rockContrails);
 
-            float ir = 0.0f;
-            float sr = 1.0f;
+            float rotation = 0.0f;
+            float scale = 1.0f;
             // Half of the 64x64 frames loaded below.
-            Vector2 dist = new Vector2(32f, 32f);          // distance to from particle origin to base of rock objects
+            Vector2 origin = new Vector2(32f, 32f);
 
             for (int i = 0; i < volcanoRocks.Length; i++)
             {
-                volcanoRocks[i] = new VolcanoRocksAnime(dist, ir, sr);
+                volcanoRocks[i] = new VolcanoRocksAnime(origin, rotation, scale);
                 // Next(3) yields 0, 1 or 2, so every rock gets one of the three sheets.
                 switch (Engine.Random.Next(3))
                 {
