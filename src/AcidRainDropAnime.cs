@@ -41,7 +41,7 @@ namespace AcidRain
             myTexture = content.Load<Texture2D>(asset);
             // For example, 20 fps gives 0.05 s per frame. With 0 fps this is float infinity, so
             // frames never advance.
-            TimePerFrame = (float)1 / framesPerSec;
+            TimePerFrame = 1f / framesPerSec;
             frameX = 0;
             TotalElapsed = 0;
             this.xfactor = xfactor;

@@ -76,7 +76,7 @@ namespace AcidRain
             myTexture = content.Load<Texture2D>(asset);
             // For example, 20 fps gives 0.05 s per frame. With 0 fps this is float infinity, so
             // frames never advance.
-            TimePerFrame = (float)1 / framesPerSec;
+            TimePerFrame = 1f / framesPerSec;
             Frame = 0;
             TotalElapsed = 0;
             Paused = false;
