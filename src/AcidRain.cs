@@ -353,12 +353,8 @@ namespace AcidRain
         /// </summary>
         public void UpdateAcidBurstParticles(Vector2 acidBurstPos)
         {
-            Vector2 numberExplosions = Vector2.Zero;
-            numberExplosions.X = acidBurstPos.X;
-            numberExplosions.Y = acidBurstPos.Y;
-
-            acidRainBurst.AddParticles(numberExplosions);
-            acidRainBurstSmoke.AddParticles(numberExplosions);
+            acidRainBurst.AddParticles(acidBurstPos);
+            acidRainBurstSmoke.AddParticles(acidBurstPos);
         }
 
         #endregion

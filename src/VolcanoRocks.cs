@@ -358,24 +358,15 @@ namespace AcidRain
 
         private void UpdateRockContrail(Vector2 ContrailPos)
         {
-            Vector2 contrailFirePos = Vector2.Zero;
-
-            contrailFirePos.X = ContrailPos.X;
-            contrailFirePos.Y = ContrailPos.Y;
-
-            rockContrails.AddParticles(contrailFirePos);
+            rockContrails.AddParticles(ContrailPos);
         }
 
         public void UpdateRockExplosions(Vector2 explosionPos)
         {
-            Vector2 explodeFirePos = Vector2.Zero;
-            explodeFirePos.X = explosionPos.X;
-            explodeFirePos.Y = explosionPos.Y;
-
-            rockExplosion.AddParticles(explodeFirePos);
-            explosionSmoke.AddParticles(explodeFirePos);
-            explosionGround.AddParticles(explodeFirePos);
-            explosionGroundRocks.AddFactor3DParticles(explodeFirePos, 2);
+            rockExplosion.AddParticles(explosionPos);
+            explosionSmoke.AddParticles(explosionPos);
+            explosionGround.AddParticles(explosionPos);
+            explosionGroundRocks.AddFactor3DParticles(explosionPos, 2);
         }
     }
 }
