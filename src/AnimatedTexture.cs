@@ -9,7 +9,7 @@ namespace AcidRain
     /// <summary>
     /// A sprite sheet played frame by frame: the animations of the player, the cinematics, the
     /// enemy nests and the treasure chest. Frames lie left to right and then row by row on the
-    /// sheet, each xfactor by yfactor pixels. The animation plays from the first frame, wraps
+    /// sheet, each frameWidth by frameHeight pixels. The animation plays from the first frame, wraps
     /// around after the last one and stands still while paused.
     /// </summary>
     public class AnimatedTexture
@@ -39,8 +39,8 @@ namespace AcidRain
         /// <summary>
         /// The frame size in pixels.
         /// </summary>
-        public int xfactor;
-        public int yfactor;
+        public int frameWidth;
+        public int frameHeight;
 
         /// <summary>
         /// The point within a frame that is drawn at the screen position, and about which the
@@ -80,8 +80,8 @@ namespace AcidRain
             Frame = 0;
             TotalElapsed = 0;
             Paused = false;
-            this.xfactor = frameWidth;
-            this.yfactor = frameHeight;
+            this.frameWidth = frameWidth;
+            this.frameHeight = frameHeight;
         }
 
         #endregion
@@ -115,11 +115,11 @@ namespace AcidRain
             // (the small placeholder) counts as one column, and the rectangle then reaches past
             // the sheet, where the sampler repeats its edge: the frame shows as a plain box of
             // the frame's size.
-            int columns = Math.Max(1, myTexture.Width / xfactor);
+            int columns = Math.Max(1, myTexture.Width / frameWidth);
 
-            Rectangle sourceRectangle = new Rectangle(xfactor * (Frame % columns),
-                                                      yfactor * (Frame / columns),
-                                                      xfactor, yfactor);
+            Rectangle sourceRectangle = new Rectangle(frameWidth * (Frame % columns),
+                                                      frameHeight * (Frame / columns),
+                                                      frameWidth, frameHeight);
 
             batch.Draw(myTexture, screenPos, sourceRectangle, color, Rotation + rotation,
                        Origin, scale, effects, depth);

@@ -92,10 +92,10 @@ namespace AcidRain
             // null here. The box is a strip inset from the frame: it starts 15 in from the left of
             // a frame centred on X, is 35 narrower than the frame, and is a sixth of the frame
             // height.
-            enemyNestCollisionRect = new Rectangle((int)enemyNestPos.X - (enemyNestAnime.xfactor / 2) + 15,
+            enemyNestCollisionRect = new Rectangle((int)enemyNestPos.X - (enemyNestAnime.frameWidth / 2) + 15,
                                                 (int)enemyNestPos.Y + 40,
-                                                enemyNestAnime.xfactor - 35,
-                                                enemyNestAnime.yfactor / 6);
+                                                enemyNestAnime.frameWidth - 35,
+                                                enemyNestAnime.frameHeight / 6);
                                               
         }
 

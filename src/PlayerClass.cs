@@ -106,21 +106,21 @@ namespace AcidRain
         private void PlayerScreenBoundry()
         {
             // Player screen boundry control over
-            if (PlayerPos.X - standUp.xfactor / 6 < screenBounds.Left)
+            if (PlayerPos.X - standUp.frameWidth / 6 < screenBounds.Left)
             {
-                PlayerPos.X = screenBounds.Left + standUp.xfactor / 6;
+                PlayerPos.X = screenBounds.Left + standUp.frameWidth / 6;
             }
-            if (PlayerPos.Y - standUp.yfactor / 6 < screenBounds.Top)
+            if (PlayerPos.Y - standUp.frameHeight / 6 < screenBounds.Top)
             {
-                PlayerPos.Y = screenBounds.Top + standUp.yfactor / 6;
+                PlayerPos.Y = screenBounds.Top + standUp.frameHeight / 6;
             }
-            if (PlayerPos.Y + standUp.yfactor / 4 > Terrain.TotalMapHeight)
+            if (PlayerPos.Y + standUp.frameHeight / 4 > Terrain.TotalMapHeight)
             {
-                PlayerPos.Y = Terrain.TotalMapHeight - standUp.yfactor / 4;
+                PlayerPos.Y = Terrain.TotalMapHeight - standUp.frameHeight / 4;
             }
-            if (PlayerPos.X + standUp.xfactor / 6 > Terrain.TotalMapWidth)
+            if (PlayerPos.X + standUp.frameWidth / 6 > Terrain.TotalMapWidth)
             {
-                PlayerPos.X = Terrain.TotalMapWidth - standUp.xfactor / 6;
+                PlayerPos.X = Terrain.TotalMapWidth - standUp.frameWidth / 6;
             }
         }
         /// <summary>
@@ -130,21 +130,21 @@ namespace AcidRain
         private void PlayerCaveScreenBoundry()
         {
             // Player screen boundry control over
-            if (PlayerPos.X - standUp.xfactor / 6 < screenBounds.Left)
+            if (PlayerPos.X - standUp.frameWidth / 6 < screenBounds.Left)
             {
-                PlayerPos.X = screenBounds.Left + standUp.xfactor / 6;
+                PlayerPos.X = screenBounds.Left + standUp.frameWidth / 6;
             }
-            if (PlayerPos.Y - standUp.yfactor / 6 < screenBounds.Top + 800)
+            if (PlayerPos.Y - standUp.frameHeight / 6 < screenBounds.Top + 800)
             {
-                PlayerPos.Y = screenBounds.Top + standUp.yfactor / 6 + 800;
+                PlayerPos.Y = screenBounds.Top + standUp.frameHeight / 6 + 800;
             }
-            if (PlayerPos.Y + standUp.yfactor / 4 > Terrain.TotalMapHeight - 850)
+            if (PlayerPos.Y + standUp.frameHeight / 4 > Terrain.TotalMapHeight - 850)
             {
-                PlayerPos.Y = Terrain.TotalMapHeight - standUp.yfactor / 4 - 850;
+                PlayerPos.Y = Terrain.TotalMapHeight - standUp.frameHeight / 4 - 850;
             }
-            if (PlayerPos.X + standUp.xfactor / 6 > Terrain.TotalMapWidth - 850)
+            if (PlayerPos.X + standUp.frameWidth / 6 > Terrain.TotalMapWidth - 850)
             {
-                PlayerPos.X = Terrain.TotalMapWidth - standUp.xfactor / 6 - 850;
+                PlayerPos.X = Terrain.TotalMapWidth - standUp.frameWidth / 6 - 850;
             }
         }
 

@@ -733,8 +733,8 @@ namespace AcidRain
         /// </summary>
         private void UpdateRectangles()
         {
-            int width = (int)(standUp.xfactor * playerScale);
-            int height = (int)(standUp.yfactor * playerScale);
+            int width = (int)(standUp.frameWidth * playerScale);
+            int height = (int)(standUp.frameHeight * playerScale);
             PlayerRect = new Rectangle((int)PlayerPos.X - width / 2, (int)PlayerPos.Y - height / 2, width, height);
             PlayerCollisionRect = new Rectangle((int)PlayerPos.X - 15, (int)PlayerPos.Y - 45, 30, 90);
             PlayerRockCollisionRect = new Rectangle((int)PlayerPos.X - 15, (int)PlayerPos.Y + 25, 30, 20);
