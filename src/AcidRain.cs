@@ -155,7 +155,7 @@ namespace AcidRain
 
                 // The drop's hit box is rebuilt from its current position before the collision
                 // checks. Every check below tests against this shared rectangle.
-                animatedAcidRainRect = new Rectangle((int)acidRain[i].Position.X, (int)acidRain[i].Position.Y, acidRain[i].xfactor, acidRain[i].yfactor);
+                animatedAcidRainRect = new Rectangle((int)acidRain[i].Position.X, (int)acidRain[i].Position.Y, acidRain[i].frameWidth, acidRain[i].frameHeight);
 
                 // Check Collisions between acid rain and tree canopies
                 RainandTreeCollisions(i);

@@ -16,8 +16,8 @@ namespace AcidRain
 
         int frameX;
         int frameY;
-        public int xfactor;
-        public int yfactor;
+        public int frameWidth;
+        public int frameHeight;
         public float Yspeed;
         public int FrameCountDown;
         public Vector2 Position;
@@ -34,7 +34,7 @@ namespace AcidRain
 
 
         public void Load(ContentManager content, String asset, int frameCount,
-                         int framesPerSec, int xfactor, int yfactor)
+                         int framesPerSec, int frameWidth, int frameHeight)
         {
             Framecount = frameCount;
             FrameCountDown = frameCount;
@@ -44,8 +44,8 @@ namespace AcidRain
             TimePerFrame = 1f / framesPerSec;
             frameX = 0;
             TotalElapsed = 0;
-            this.xfactor = xfactor;
-            this.yfactor = yfactor;
+            this.frameWidth = frameWidth;
+            this.frameHeight = frameHeight;
         }
 
         public void UpdateFrame(float elapsed)
@@ -77,8 +77,8 @@ namespace AcidRain
 
             // frameY is never assigned, so frames always come from the top row.
             Rectangle sourceRectangle =
-                          new Rectangle(xfactor * frameX, yfactor * frameY,
-                                       xfactor, yfactor);
+                          new Rectangle(frameWidth * frameX, frameHeight * frameY,
+                                       frameWidth, frameHeight);
 
 
             batch.Draw(myTexture, screenPos, sourceRectangle, Color.White);
