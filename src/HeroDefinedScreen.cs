@@ -140,42 +140,42 @@ namespace AcidRain
             // Each line is drawn twice. A black copy 1 pixel right and down gives a drop shadow,
             // and the coloured text is drawn over it.
             spriteBatch.DrawString(font, heroDefined1, new Vector2(titlePosition.X + 1, titleSafeArea.Top + 101),
-                                    new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+                                    new Color(0, 0, 0, TransitionAlpha), 0,
                                     titleOrigin1, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined1, new Vector2(titlePosition.X, titleSafeArea.Top + 100), color, 0,
                                     titleOrigin1, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined2, new Vector2(titlePosition.X + 1, titleSafeArea.Top + 151),
-                                    new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+                                    new Color(0, 0, 0, TransitionAlpha), 0,
                                     titleOrigin2, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined2, new Vector2(titlePosition.X, titleSafeArea.Top + 150), color, 0,
                                     titleOrigin2, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined3, new Vector2(titlePosition.X + 1, titleSafeArea.Top + 231),
-                                    new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+                                    new Color(0, 0, 0, TransitionAlpha), 0,
                                     titleOrigin3, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined3, new Vector2(titlePosition.X, titleSafeArea.Top + 230), color, 0,
                                     titleOrigin3, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined4, new Vector2(titlePosition.X + 1, titleSafeArea.Top + 281),
-                                    new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+                                    new Color(0, 0, 0, TransitionAlpha), 0,
                                     titleOrigin4, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined4, new Vector2(titlePosition.X, titleSafeArea.Top + 280), color, 0,
                                     titleOrigin4, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined5, new Vector2(titlePosition.X + 1, titleSafeArea.Top + 371),
-                                    new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+                                    new Color(0, 0, 0, TransitionAlpha), 0,
                                     titleOrigin5, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined5, new Vector2(titlePosition.X, titleSafeArea.Top + 370), color, 0,
                                     titleOrigin5, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined6, new Vector2(titlePosition.X + 1, titleSafeArea.Top + 426),
-                                    new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+                                    new Color(0, 0, 0, TransitionAlpha), 0,
                                     titleOrigin6, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined6, new Vector2(titlePosition.X, titleSafeArea.Top + 425), color, 0,
                                     titleOrigin6, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined7, new Vector2(titlePosition.X + 1, titleSafeArea.Bottom - 81),
-                                    new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+                                    new Color(0, 0, 0, TransitionAlpha), 0,
                                     titleOrigin7, 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, heroDefined7, new Vector2(titlePosition.X, titleSafeArea.Bottom - 80), color, 0,
                                     titleOrigin7, 1.0f, SpriteEffects.None, 0);
                 
-            spriteBatch.DrawString(font, ButtonString, textPosition, new Color((byte)00, (byte)00, (byte)00, TransitionAlpha), 0,
+            spriteBatch.DrawString(font, ButtonString, textPosition, new Color(0, 0, 0, TransitionAlpha), 0,
                                     textOrigin, 1.0f, SpriteEffects.None, 0);
 
             // The button origin is taken from ButtonA's size for both images, so ButtonAPressed is
@@ -183,12 +183,12 @@ namespace AcidRain
             if (IsButtonAPressed)
                 spriteBatch.Draw(ScreenManager.ButtonAPressed,
                                     new Vector2(textPosition.X - 130, textPosition.Y - 2),
-                                    null, new Color((byte)255, (byte)255, (byte)255, TransitionAlpha), 0,
+                                    null, new Color(255, 255, 255, TransitionAlpha), 0,
                                     new Vector2(ScreenManager.ButtonA.Width / 2, ScreenManager.ButtonA.Height / 2), 1.0f, SpriteEffects.None, 0);
             else
                 spriteBatch.Draw(ScreenManager.ButtonA,
                                     new Vector2(textPosition.X - 130, textPosition.Y - 2),
-                                    null, new Color((byte)255, (byte)255, (byte)255, TransitionAlpha), 0,
+                                    null, new Color(255, 255, 255, TransitionAlpha), 0,
                                     new Vector2(ScreenManager.ButtonA.Width / 2, ScreenManager.ButtonA.Height / 2), 1.0f, SpriteEffects.None, 0);
 
             spriteBatch.End();
