@@ -411,7 +411,7 @@ namespace AcidRain
             }
 
             // DrawString settings for Labels
-            float labelYAdjust = 0f;
+            float labelXAdjust = 0f;
             Color stringColor = Color.Gold;
             stringColor = new Color(stringColor.R, stringColor.G, stringColor.B, TransitionAlpha);
             float stringScale = .5f;
@@ -426,10 +426,10 @@ namespace AcidRain
 
             // Position points assignments for Coins and Labels
             Vector2 handShakeFinalPos = new Vector2(titleSafeArea.Left + 70, titleSafeArea.Center.Y - 150);
-            Vector2 heartFinalPos = new Vector2((titleSafeArea.Left + 70) + 100 + labelYAdjust, titleSafeArea.Center.Y - 50);
-            Vector2 medicalFinalPos = new Vector2((titleSafeArea.Left + 70) + 200 + (labelYAdjust * 2), titleSafeArea.Center.Y + 50);
-            Vector2 injuredChildFinalPos = new Vector2((titleSafeArea.Right - 70) - 200 - (labelYAdjust * 2), titleSafeArea.Center.Y + 50);
-            Vector2 throughDarknessFinalPos = new Vector2((titleSafeArea.Right - 70) - 100 - labelYAdjust, titleSafeArea.Center.Y - 50);
+            Vector2 heartFinalPos = new Vector2((titleSafeArea.Left + 70) + 100 + labelXAdjust, titleSafeArea.Center.Y - 50);
+            Vector2 medicalFinalPos = new Vector2((titleSafeArea.Left + 70) + 200 + (labelXAdjust * 2), titleSafeArea.Center.Y + 50);
+            Vector2 injuredChildFinalPos = new Vector2((titleSafeArea.Right - 70) - 200 - (labelXAdjust * 2), titleSafeArea.Center.Y + 50);
+            Vector2 throughDarknessFinalPos = new Vector2((titleSafeArea.Right - 70) - 100 - labelXAdjust, titleSafeArea.Center.Y - 50);
             Vector2 groupFinalPos = new Vector2(titleSafeArea.Right - 70, titleSafeArea.Center.Y - 150);
             // Offsets every blank by 50,50, so the slot position marks the centre of a
             // 100-pixel-wide blank.
