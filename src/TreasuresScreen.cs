@@ -28,7 +28,7 @@ namespace AcidRain
         ContentManager content;
         AudioManager audioManager;
 
-        Texture2D testrect;
+        Texture2D coinBackdrop;
         SpriteFont font;
 
         // New Treasure Chest Experiment
@@ -109,7 +109,7 @@ namespace AcidRain
             }
             // Load content belonging to the screen manager.
             titleSafeArea = ScreenManager.Game.GraphicsDevice.Viewport.TitleSafeArea;
-            testrect = content.Load<Texture2D>("Background/Map/WorldRectangle");
+            coinBackdrop = content.Load<Texture2D>("Background/Map/WorldRectangle");
             audioManager = (AudioManager)ScreenManager.Game.Services.GetService(typeof(AudioManager));
             font = ScreenManager.MenuFont;
 
@@ -524,7 +524,7 @@ namespace AcidRain
             // Draws the coin blow up and large display icon.
             if (drawCoinBlowUp && coinTexList.Count > 0)
             {
-                spriteBatch.Draw(testrect, new Rectangle((int)coinPosList[coinChoice].X - 50, (int)coinPosList[coinChoice].Y - 50,
+                spriteBatch.Draw(coinBackdrop, new Rectangle((int)coinPosList[coinChoice].X - 50, (int)coinPosList[coinChoice].Y - 50,
                     100, 100), null, new Color(0.82f, 0.73f, 0.38f, coinAlpha));
 
                 // The origin (100, -30) moves the texture away from the grid position. stillScale
