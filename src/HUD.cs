@@ -97,7 +97,7 @@ namespace AcidRain
         Vector2 healthMilkPos;
         Vector2 healthMilkOrigin;
         Vector2 healthVasePos;
-        float milkIndex;
+        float milkPerHealth;
         float newMilkHeight;
         int oldMilkHeight;
         int oldMilkHeightReset;
@@ -171,7 +171,7 @@ namespace AcidRain
             // Pixels of milk per point of health, taken from the full health at load time. For
             // example, with 100 health each point is worth 1.08 of the 108-pixel milk column. The
             // health must be above zero when this runs.
-            milkIndex = 108f / Player.PlayerHealth;
+            milkPerHealth = 108f / Player.PlayerHealth;
             oldMilkHeight = 108;
             // The reset values keep the full-jar state so ChangeMilkLevel can restore it when
             // PlayerHealthReset is raised.
@@ -443,20 +443,20 @@ namespace AcidRain
         }
 
         /// <summary>
-        /// Only damage lowers the milk: at most one pixel per frame toward Health × milkIndex. When
+        /// Only damage lowers the milk: at most one pixel per frame toward Health × milkPerHealth. When
         /// the target is reached, oldPlayerHealth catches up to the current health. Healing does
         /// not raise the level; only PlayerHealthReset refills the jar.
         /// </summary>
         void ChangeMilkLevel()
         {
-            int multiplier = 1;
+            int milkStep = 1;
             
             if (Player.PlayerHealth < oldPlayerHealth)
             {
-                newMilkHeight = Player.PlayerHealth * milkIndex;
+                newMilkHeight = Player.PlayerHealth * milkPerHealth;
                 if (oldMilkHeight > newMilkHeight)
                 {
-                    oldMilkHeight -= multiplier;
+                    oldMilkHeight -= milkStep;
                     healthMilkSourceRect = new Rectangle(835, 0, 80, oldMilkHeight);
                 }
                 else
