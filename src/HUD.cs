@@ -227,8 +227,8 @@ namespace AcidRain
                 vaseScale = 1;
                 double seconds = gameTime.TotalGameTime.TotalSeconds;
                 // Sin + 1 gives 0..2, so the scale pulses between 1.0 and 1.1 about once a second.
-                float percent = ((float)Math.Sin(seconds * 6) + 1) / 1;
-                vaseScale += percent * 0.05f;
+                float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                vaseScale += pulse * 0.05f;
             }
             else if (Player.PlayerHealth < 30)
             {
@@ -258,8 +258,8 @@ namespace AcidRain
                 ankhScale = 1;
 
                 double seconds = gameTime.TotalGameTime.TotalSeconds;
-                float percent = ((float)Math.Sin(seconds * 6) + 1) / 1;
-                ankhScale += percent * 0.05f;
+                float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                ankhScale += pulse * 0.05f;
                 Rescues = StaticGameVariables.NumOfRescuesTotal;
             }
             else
@@ -330,8 +330,8 @@ namespace AcidRain
                     actor.ankhScale = 1;
 
                     double seconds = gameTime.TotalGameTime.TotalSeconds;
-                    float percent = ((float)Math.Sin(seconds * 6) + 1) / 1;
-                    actor.ankhScale += percent * 0.05f;
+                    float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                    actor.ankhScale += pulse * 0.05f;
                 }
 
 
@@ -362,8 +362,8 @@ namespace AcidRain
                     actor.bloodSplotchScale = 0.5f;
 
                     double seconds = gameTime.TotalGameTime.TotalSeconds;
-                    float percent = ((float)Math.Sin(seconds * 6) + 1) / 1;
-                    actor.bloodSplotchScale += percent * 0.1f;
+                    float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                    actor.bloodSplotchScale += pulse * 0.1f;
                     actor.actorInDistress = true;
                     if (actor.bloodSplotchScale < 0.5f)
                     {
