@@ -34,7 +34,7 @@ namespace AcidRain
 
         // Timer for PressAtoContinue
         float timer = 0;
-        bool timerOff;
+        bool closeOnTimer;
 
         // Smoke Puffs
         public GenericParticleClass gameScreenSmoke;
@@ -189,7 +189,7 @@ namespace AcidRain
         /// CinematicsReset runs, or cinematic2 is null there.
         /// </summary>
         public void PlayCinematic1(int numOfCinematics, bool playChestAnime, bool loopAnime1, bool loopAnime2, 
-                                                AnimatedTexture cinematic1, int playerIndex, bool timerOff)
+                                                AnimatedTexture cinematic1, int playerIndex, bool closeOnTimer)
         {
             this.numOfCinematics = numOfCinematics;
             this.playChestAnime = playChestAnime;
@@ -197,7 +197,7 @@ namespace AcidRain
             this.loopAnime2 = loopAnime2;
             this.cinematic1 = cinematic1;
             this.playerIndex = playerIndex;
-            this.timerOff = timerOff;
+            this.closeOnTimer = closeOnTimer;
         }
 
 
@@ -279,12 +279,12 @@ namespace AcidRain
             }
 
             
-            // Set Timer, if timerOff is true
+            // Set Timer, if closeOnTimer is true
             timer += elapsed;
-            // With timerOff set, the overlay closes itself about 4 seconds after the last reset,
+            // With closeOnTimer set, the overlay closes itself about 4 seconds after the last reset,
             // as if Continue had been pressed: with a chest shown, the chest fades first. The
             // timer keeps running either way and is cleared only by CinematicsReset.
-            if (timerOff)
+            if (closeOnTimer)
             {                
                 if (timer >= 4.0f)
                 {

@@ -150,7 +150,7 @@ namespace AcidRain.Tests
             father.actorPos = Player.PlayerPos + new Vector2(250f, 100f);
             son.actorPos = Player.PlayerPos + new Vector2(-250f, 100f);
             int flares = StaticGameVariables.NumOfFlares;
-            typeof(Cinematics).GetField("timerOff", BindingFlags.NonPublic | BindingFlags.Instance)
+            typeof(Cinematics).GetField("closeOnTimer", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(missionManager.fatherAndSonCinematic, closedByTimer);
             fixture.RunUntil(() => missionManager.fatherAndSonCinematic.Visible, 1500);
             Assert.Equal(2, StaticGameVariables.NumOfRescuesPerMission);
