@@ -193,7 +193,7 @@ namespace AcidRain
 
             // The three chest sheets have different frame sizes (288x275, 516x368, 516x424), so
             // each one gets its own origin.
-            Vector2 origin = new Vector2(144, 137);
+            Vector2 open1Origin = new Vector2(144, 137);
             // The chest sits 50 px right of and 100 px above the screen centre. Sparkles, shadows
             // and coin targets are all placed relative to positions set here.
             boxPos = new Vector2(screenBounds.Center.X + 50, screenBounds.Center.Y - 100);
@@ -201,42 +201,42 @@ namespace AcidRain
             float scale = 1f;
 
 
-            Vector2 origin1 = new Vector2(256, 182);
-            Vector2 origin2 = new Vector2(256, 123);
-            boxOpen1 = new AnimatedTexture(origin, angle, scale);
-            boxOpen2 = new AnimatedTexture(origin1, angle, scale);
-            boxClose = new AnimatedTexture(origin2, angle, scale);
+            Vector2 open2Origin = new Vector2(256, 182);
+            Vector2 closeOrigin = new Vector2(256, 123);
+            boxOpen1 = new AnimatedTexture(open1Origin, angle, scale);
+            boxOpen2 = new AnimatedTexture(open2Origin, angle, scale);
+            boxClose = new AnimatedTexture(closeOrigin, angle, scale);
             boxOpen1.Load(content, "Treasures/HeroGiftBoxOpen1", 45, 30, 288, 275);
             boxOpen2.Load(content, "Treasures/HeroGiftBoxOpen2", 5, 20, 516, 368);
             boxClose.Load(content, "Treasures/HeroGiftBoxClose", 7, 10, 516, 424);
 
 
             // Every spin sheet uses 100x100 frames, so one origin at (50,50) centres all of them.
-            Vector2 sameSizeDiffPos = new Vector2(50, 50);
-            handShakeSpin = new AnimatedTexture(sameSizeDiffPos, angle, scale);
+            Vector2 spinOrigin = new Vector2(50, 50);
+            handShakeSpin = new AnimatedTexture(spinOrigin, angle, scale);
             handShakeSpin.Load(content, "Treasures/HandShakeSpin", 8, 60, 100, 100);
             handShakeSpinPos = new Vector2(titleSafeArea.Left + 200, titleSafeArea.Center.Y + 200);
 
-            heartSpin = new AnimatedTexture(sameSizeDiffPos, angle, scale);
+            heartSpin = new AnimatedTexture(spinOrigin, angle, scale);
             heartSpin.Load(content, "Treasures/heartSpin", 8, 60, 100, 100);
             heartSpinPos = new Vector2(titleSafeArea.Center.X, titleSafeArea.Center.Y + 200);
 
-            medicalSpin = new AnimatedTexture(sameSizeDiffPos, angle, scale);
+            medicalSpin = new AnimatedTexture(spinOrigin, angle, scale);
             medicalSpin.Load(content, "Treasures/medicalSpin", 8, 60, 100, 100);
             medicalSpinPos = new Vector2(titleSafeArea.Right - 200, titleSafeArea.Center.Y + 200);
 
-            injuredChildSpin = new AnimatedTexture(sameSizeDiffPos, angle, scale);
+            injuredChildSpin = new AnimatedTexture(spinOrigin, angle, scale);
             injuredChildSpin.Load(content, "Treasures/injuredChildSpin", 8, 60, 100, 100);
             // The injured-child coin spins from the same spot as the handshake coin.
             // Throughdarkness shares with heart and group shares with medical. Only one coin
             // animates at a time, so they never overlap.
             injuredChildSpinPos = new Vector2(titleSafeArea.Left + 200, titleSafeArea.Center.Y + 200);
 
-            throughDarknessSpin = new AnimatedTexture(sameSizeDiffPos, angle, scale);
+            throughDarknessSpin = new AnimatedTexture(spinOrigin, angle, scale);
             throughDarknessSpin.Load(content, "Treasures/ThroughDarknessSpin", 8, 60, 100, 100);
             throughDarknessSpinPos = new Vector2(titleSafeArea.Center.X, titleSafeArea.Center.Y + 200);
 
-            groupCoinSpin = new AnimatedTexture(sameSizeDiffPos, angle, scale);
+            groupCoinSpin = new AnimatedTexture(spinOrigin, angle, scale);
             groupCoinSpin.Load(content, "Treasures/GroupCoinSpin", 8, 60, 100, 100);
             groupCoinSpinPos = new Vector2(titleSafeArea.Right - 200, titleSafeArea.Center.Y + 200);
 
