@@ -1359,8 +1359,7 @@ namespace AcidRain
                 float x = endPos.X - startPos.X;
                 float y = endPos.Y - startPos.Y;
 
-                float radians = (float)Math.Atan2(y, x);
-                return radians;
+                return (float)Math.Atan2(y, x);
 
             }
 
