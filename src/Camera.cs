@@ -18,8 +18,8 @@ namespace AcidRain
 
         public Vector2 Origin { get; set; }
         public Vector2 Position = new Vector2(0f, 0f);
-        public float MaxWorldScale { get; set; }
         public float MinWorldScale { get; set; }
+        public float MaxWorldScale { get; set; }
 
 
         public Matrix Transform = Matrix.Identity;
@@ -30,9 +30,8 @@ namespace AcidRain
         /// <param name="game">instance of game to set up multi-platform view properties</param>
         public Camera(Game game)
         {
-            // Max is below Min here; the names follow the code as it stands.
-            MaxWorldScale = 0.5f;
-            MinWorldScale = 1.5f;
+            MinWorldScale = 0.5f;
+            MaxWorldScale = 1.5f;
             scale = 1f;
 
             Origin = Vector2.Zero;

@@ -1201,7 +1201,7 @@ namespace AcidRain
                 // The trigger flags are kept in step with the input so the binoculars' display
                 // reflects the zoom buttons.
                 binoculars.IsRightTriggerPressed = true;
-                if (ScreenManager.Camera.scale < ScreenManager.Camera.MinWorldScale)
+                if (ScreenManager.Camera.scale < ScreenManager.Camera.MaxWorldScale)
                 {
                     ScreenManager.Camera.scale += .01f;
                 }
@@ -1214,7 +1214,7 @@ namespace AcidRain
             if (keyboardState.IsKeyDown(Keys.Z) || gamePadState.Triggers.Left >= 0.2f)
             {
                 binoculars.IsLeftTriggerPressed = true;
-                if (ScreenManager.Camera.scale > ScreenManager.Camera.MaxWorldScale)
+                if (ScreenManager.Camera.scale > ScreenManager.Camera.MinWorldScale)
                 {
                     ScreenManager.Camera.scale -= .01f;
                 }
