@@ -66,7 +66,7 @@ namespace AcidRain
         Vector2 origin;
         int eyeLidTopHeight;
         int eyeLidBottomHeight;
-        float blinkEye;
+        float blinkTimer;
         int blinkInterval;
         public bool blink;
 
@@ -153,14 +153,13 @@ namespace AcidRain
         public override void Update(GameTime gameTime)
         {
             #region Blink Interval
-            // This local hides the time field, which holds the total seconds used by Draw.
-            float time = (float)(gameTime.ElapsedGameTime.TotalSeconds);
+            float elapsed = (float)(gameTime.ElapsedGameTime.TotalSeconds);
 
-            blinkEye += time;
+            blinkTimer += elapsed;
 
             // blinkInterval is whole seconds from 2 to 9; BlinkEye keeps running each frame until
             // the lid reaches 620.
-            if (blinkEye >= blinkInterval)
+            if (blinkTimer >= blinkInterval)
             {
                 blink = true;
                 BlinkEye();
@@ -351,7 +350,7 @@ namespace AcidRain
             if(eyeLidTopHeight >= 620)
             {
                 blink = false;
-                blinkEye = 0;
+                blinkTimer = 0;
                 eyeLidTopHeight = 20;
                 blinkInterval = Engine.Random.Next(2, 10);
             }
