@@ -191,26 +191,26 @@ namespace AcidRain
                 // The direction vector is (sin(-orientation), cos(-orientation)), so an
                 // orientation of 0 points along +Y. With a 400-pixel texture at scale 0.5 the ray
                 // is 200 long, and this sphere sits 260 from the origin with radius 50.
-                Vector2 Em = new Vector2(lightBeamPos.X + ((originalRaySize + 60f) * (float)Math.Sin(-lightBeamOrientation)),
+                Vector2 sphere1Centre = new Vector2(lightBeamPos.X + ((originalRaySize + 60f) * (float)Math.Sin(-lightBeamOrientation)),
                                             lightBeamPos.Y + ((originalRaySize + 60f) * (float)Math.Cos(-lightBeamOrientation)));
 
                 // With the same 200-long ray this sphere sits 120 from the origin with radius
                 // about 28.6; for rays shorter than 80 the offset is negative and the sphere lands
                 // behind lightBeamPos.
-                Vector2 Rm = new Vector2(lightBeamPos.X + ((originalRaySize - 80f) * (float)Math.Sin(-lightBeamOrientation)),
+                Vector2 sphere2Centre = new Vector2(lightBeamPos.X + ((originalRaySize - 80f) * (float)Math.Sin(-lightBeamOrientation)),
                                             lightBeamPos.Y + ((originalRaySize - 80f) * (float)Math.Cos(-lightBeamOrientation)));
                 // Fixed 120 from the origin whatever the ray length, so only its radius (ray / 9)
                 // follows the beam scale.
-                Vector2 R1m = new Vector2(lightBeamPos.X + (120f * (float)Math.Sin(-lightBeamOrientation)),
+                Vector2 sphere3Centre = new Vector2(lightBeamPos.X + (120f * (float)Math.Sin(-lightBeamOrientation)),
                                             lightBeamPos.Y + (120f * (float)Math.Cos(-lightBeamOrientation)));
 
                 // Fixed 50 from the origin, the nearest and smallest sphere (ray / 12).
-                Vector2 R2m = new Vector2(lightBeamPos.X + (50f * (float)Math.Sin(-lightBeamOrientation)),
+                Vector2 sphere4Centre = new Vector2(lightBeamPos.X + (50f * (float)Math.Sin(-lightBeamOrientation)),
                                             lightBeamPos.Y + (50f * (float)Math.Cos(-lightBeamOrientation)));
-                lightBeamCollisionSphere1 = new BoundingSphere(new Vector3(Em, 0f), originalRaySize / 4f);
-                lightBeamCollisionSphere2 = new BoundingSphere(new Vector3(Rm, 0f), originalRaySize / 7f);
-                lightBeamCollisionSphere3 = new BoundingSphere(new Vector3(R1m, 0f), originalRaySize / 9f);
-                lightBeamCollisionSphere4 = new BoundingSphere(new Vector3(R2m, 0f), originalRaySize / 12f);
+                lightBeamCollisionSphere1 = new BoundingSphere(new Vector3(sphere1Centre, 0f), originalRaySize / 4f);
+                lightBeamCollisionSphere2 = new BoundingSphere(new Vector3(sphere2Centre, 0f), originalRaySize / 7f);
+                lightBeamCollisionSphere3 = new BoundingSphere(new Vector3(sphere3Centre, 0f), originalRaySize / 9f);
+                lightBeamCollisionSphere4 = new BoundingSphere(new Vector3(sphere4Centre, 0f), originalRaySize / 12f);
                 
                 foreach (EnemyNest enemyNest in actorManager.enemyNestList)
                 {
