@@ -187,7 +187,7 @@ namespace AcidRain
                 // four spheres are placed along the beam direction from lightBeamPos and shrink
                 // toward the origin, so a scale of 0 gives zero-radius spheres, which is why this
                 // block only runs for a non-zero scale.
-                float originalRaySize = (float)lightBeam.Width * lightBeamScale;
+                float originalRaySize = lightBeam.Width * lightBeamScale;
                 // The direction vector is (sin(-orientation), cos(-orientation)), so an
                 // orientation of 0 points along +Y. With a 400-pixel texture at scale 0.5 the ray
                 // is 200 long, and this sphere sits 260 from the origin with radius 50.
@@ -619,7 +619,7 @@ namespace AcidRain
 
             // The angle is measured from screen-up, matching how flareDirection was built, so the
             // sprite turns along its arc.
-            flareAngle = (float)Math.Atan2((double)flareDirection.X, (double)-flareDirection.Y);
+            flareAngle = (float)Math.Atan2(flareDirection.X, -flareDirection.Y);
             // Once the vertical speed passes flareHitY the flare shrinks as if falling; before
             // that it grows as if rising. The flare lands when the scale reaches the minimum.
             if (flareDirection.Y > flareHitY)
