@@ -690,19 +690,13 @@ namespace AcidRain
         // Update flarefire position
         private void UpdateFlarefire(Vector2 throwFlareFirePos)
         {
-            Vector2 newFlareFirePos = Vector2.Zero;
-            newFlareFirePos.X = throwFlareFirePos.X;
-            newFlareFirePos.Y = throwFlareFirePos.Y;
-            FlareFire.AddParticles(newFlareFirePos);
+            FlareFire.AddParticles(throwFlareFirePos);
         }
 
         // Update flare smoke 
         private void UpdateFlareSmoke(Vector2 throwFlareFirePos)
         {
-            Vector2 newFlareSmokePos = Vector2.Zero;
-            newFlareSmokePos.X = throwFlareFirePos.X;
-            newFlareSmokePos.Y = throwFlareFirePos.Y;
-            FlareSmoke.AddParticles(newFlareSmokePos);
+            FlareSmoke.AddParticles(throwFlareFirePos);
         }
 
         #endregion
