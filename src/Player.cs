@@ -86,9 +86,9 @@ namespace AcidRain
             flareScale = .5f;
             flareHitY = 1;
 
-            // One offset, shared by every AnimatedTexture below; changing it here shifts all
+            // One rotation, shared by every AnimatedTexture below; changing it here turns all
             // player animations at once.
-            float backwardsOffset = 0;
+            float rotation = 0;
             // The origin is the centre of a 180 by 180 frame (90 = 180 / 2), which matches the
             // last two arguments of every Load call that uses it.
             Vector2 Origin = new Vector2(90, 90);
@@ -103,16 +103,16 @@ namespace AcidRain
 
             //-------------
             // Load in the animated sprites for Running
-            playerUpRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            playerUpRun = new AnimatedTexture(Origin, rotation, playerScale);
             // Each direction set has seven entries, one for each direction listed. The set holds
             // no separate down-left mirror of up-left or similar; every direction has its own
             // sheet.
-            playerUpRightRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerRightRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerDownRightRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerDownRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerDownLeftRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerUpLeftRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            playerUpRightRun = new AnimatedTexture(Origin, rotation, playerScale);
+            playerRightRun = new AnimatedTexture(Origin, rotation, playerScale);
+            playerDownRightRun = new AnimatedTexture(Origin, rotation, playerScale);
+            playerDownRun = new AnimatedTexture(Origin, rotation, playerScale);
+            playerDownLeftRun = new AnimatedTexture(Origin, rotation, playerScale);
+            playerUpLeftRun = new AnimatedTexture(Origin, rotation, playerScale);
 
             // All seven directions in a set get identical Load arguments. If one direction
             // changes, the others should change with it, or the animation will jump when the
@@ -127,13 +127,13 @@ namespace AcidRain
             #region Child RUN
             // The rescue sets reuse Origin and the 180 by 180 size, so they line up with the plain
             // run and walk sprites they replace.
-            rescueChildUpRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildUpRightRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildRightRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildDownRightRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildDownRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildDownLeftRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildUpLeftRun = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            rescueChildUpRun = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildUpRightRun = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildRightRun = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildDownRightRun = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildDownRun = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildDownLeftRun = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildUpLeftRun = new AnimatedTexture(Origin, rotation, playerScale);
 
             rescueChildUpRun.Load(content, "Player Textures/RescueRun/Up", 30, 30, 180, 180);
             rescueChildUpRightRun.Load(content, "Player Textures/RescueRun/UpRight", 30, 30, 180, 180);
@@ -146,13 +146,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the RESCUE childs walking
             #region CHILD WALK
-            rescueChildUpWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildUpRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildDownRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildDownWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildDownLeftWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildUpLeftWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            rescueChildUpWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildUpRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildDownRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildDownWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildDownLeftWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildUpLeftWalk = new AnimatedTexture(Origin, rotation, playerScale);
 
             rescueChildUpWalk.Load(content, "Player Textures/RescueWalk/Up", 30, 30, 180, 180);
             rescueChildUpRightWalk.Load(content, "Player Textures/RescueWalk/UpRight", 30, 30, 180, 180);
@@ -165,13 +165,13 @@ namespace AcidRain
 
             // load in the animated sprites for the RESCUE standing childs
             #region child STAND
-            rescueChildStandDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildStandUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildStandUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildStandDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildStandDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildStandUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueChildStandRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            rescueChildStandDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildStandUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildStandUp = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildStandDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildStandDown = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildStandUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueChildStandRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             // Idle poses load with 1, 1, where the moving sets use 30, 30.
             rescueChildStandUp.Load(content, "Player Textures/RescueIdle/Up", 1, 1, 180, 180);
@@ -187,13 +187,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the RESCUE man walking
             #region MAN WALK
-            rescueManUpWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManUpRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManDownRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManDownWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManDownLeftWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManUpLeftWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            rescueManUpWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManUpRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManDownRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManDownWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManDownLeftWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManUpLeftWalk = new AnimatedTexture(Origin, rotation, playerScale);
 
             rescueManUpWalk.Load(content, "Player Textures/RescueManWalk/Up", 30, 30, 180, 180);
             rescueManUpRightWalk.Load(content, "Player Textures/RescueManWalk/UpRight", 30, 30, 180, 180);
@@ -206,13 +206,13 @@ namespace AcidRain
 
             // load in the animated sprites for the RESCUE standing man
             #region MAN STAND
-            rescueManStandDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManStandUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManStandUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManStandDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManStandDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManStandUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            rescueManStandRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            rescueManStandDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManStandUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManStandUp = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManStandDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManStandDown = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManStandUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            rescueManStandRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             rescueManStandUp.Load(content, "Player Textures/RescueManIdle/Up", 1, 1, 180, 180);
             rescueManStandUpRight.Load(content, "Player Textures/RescueManIdle/UpRight", 1, 1, 180, 180);
@@ -227,13 +227,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the players walking
             #region WALK
-            playerUpWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerUpRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerDownRightWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerDownWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerDownLeftWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerUpLeftWalk = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            playerUpWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            playerUpRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            playerRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            playerDownRightWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            playerDownWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            playerDownLeftWalk = new AnimatedTexture(Origin, rotation, playerScale);
+            playerUpLeftWalk = new AnimatedTexture(Origin, rotation, playerScale);
 
             playerUpWalk.Load(content, "Player Textures/Walk/PlayerUpWalk", 30, 30, 180, 180);
             playerUpRightWalk.Load(content, "Player Textures/Walk/PlayerUpRightWalk", 30, 30, 180, 180);
@@ -246,13 +246,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the player standing
             #region STAND
-            standDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            standDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            standUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            standUp = new AnimatedTexture(Origin, rotation, playerScale);
+            standDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            standDown = new AnimatedTexture(Origin, rotation, playerScale);
+            standUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            standRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             // Same 1, 1 pattern as the rescue idle poses, so the standing player and the standing
             // rescue poses stay consistent.
@@ -266,9 +266,9 @@ namespace AcidRain
             #endregion
 
             #region PLAYER HANDS AND FEET ETC
-            playerIdleArmsCross = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerIdleTapFoot = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            playerIdleBeckon = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            playerIdleArmsCross = new AnimatedTexture(Origin, rotation, playerScale);
+            playerIdleTapFoot = new AnimatedTexture(Origin, rotation, playerScale);
+            playerIdleBeckon = new AnimatedTexture(Origin, rotation, playerScale);
 
             // Each idle variation has its own pair of first two arguments (15/14, 10/20, 64/30),
             // unlike the direction sets that share theirs. Edit them one at a time.
@@ -279,13 +279,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the player being attacked by monster
             #region PLAYER ATTACKED
-            attackedUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            attackedUp = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedDown = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
 
             // The standing attacked set uses 11, 15 while the running and walking attacked sets
             // use 30, 30. The standing attack does not share timing with movement.
@@ -300,13 +300,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the player being attacked by monster
             #region PLAYER ATTACKED RUN
-            attackedRunUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedRunUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedRunRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedRunDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedRunDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedRunDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedRunUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            attackedRunUp = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedRunUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedRunRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedRunDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedRunDown = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedRunDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedRunUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
 
             attackedRunUp.Load(content, "Player Textures/Attacked/RunUp", 30, 30, 180, 180);
             attackedRunUpRight.Load(content, "Player Textures/Attacked/RunUpRight", 30, 30, 180, 180);
@@ -319,13 +319,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the player being attacked by monster
             #region PLAYER ATTACKED WALK
-            attackedWalkUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedWalkUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedWalkRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedWalkDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedWalkDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedWalkDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            attackedWalkUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            attackedWalkUp = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedWalkUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedWalkRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedWalkDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedWalkDown = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedWalkDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            attackedWalkUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
 
             attackedWalkUp.Load(content, "Player Textures/Attacked/WalkUp", 30, 30, 180, 180);
             attackedWalkUpRight.Load(content, "Player Textures/Attacked/WalkUpRight", 30, 30, 180, 180);
@@ -338,13 +338,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the player throwing a flare while running
             #region RUN THROW
-            runFlareDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            runFlareUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            runFlareUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            runFlareDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            runFlareDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            runFlareUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            runFlareRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            runFlareDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            runFlareUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            runFlareUp = new AnimatedTexture(Origin, rotation, playerScale);
+            runFlareDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            runFlareDown = new AnimatedTexture(Origin, rotation, playerScale);
+            runFlareUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            runFlareRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             // Run-throw uses 30, 50 and stand-throw uses 16, 30, so the two throw sets don't share
             // values even though both show a flare throw.
@@ -359,13 +359,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the player throwing a flare standing still
             #region STAND THROW
-            standFlareDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standFlareUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standFlareUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standFlareDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standFlareDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standFlareUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            standFlareRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            standFlareDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            standFlareUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            standFlareUp = new AnimatedTexture(Origin, rotation, playerScale);
+            standFlareDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            standFlareDown = new AnimatedTexture(Origin, rotation, playerScale);
+            standFlareUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            standFlareRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             standFlareUp.Load(content, "Player Textures/StandThrowFlare/FlareUp", 16, 30, 180, 180);
             standFlareUpRight.Load(content, "Player Textures/StandThrowFlare/FlareUpRight", 16, 30, 180, 180);
@@ -378,13 +378,13 @@ namespace AcidRain
 
             // CAVE
             #region CAVE RUN
-            caveRunFlareUp = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveRunFlareUpRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveRunFlareRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveRunFlareDownRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveRunFlareDown = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveRunFlareDownLeft = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveRunFlareUpLeft = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
+            caveRunFlareUp = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveRunFlareUpRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveRunFlareRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveRunFlareDownRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveRunFlareDown = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveRunFlareDownLeft = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveRunFlareUpLeft = new AnimatedTexture(caveOrigin, rotation, playerScale);
 
             // The 140, 144 size here must stay matched to caveOrigin above.
             caveRunFlareUp.Load(content, "Player Textures/CaveRun/Up", 30, 30, 140, 144);
@@ -398,13 +398,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the players walking
             #region CAVE WALK
-            caveWalkFlareUp = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveWalkFlareUpRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveWalkFlareRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveWalkFlareDownRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveWalkFlareDown = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveWalkFlareDownLeft = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveWalkFlareUpLeft = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
+            caveWalkFlareUp = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveWalkFlareUpRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveWalkFlareRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveWalkFlareDownRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveWalkFlareDown = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveWalkFlareDownLeft = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveWalkFlareUpLeft = new AnimatedTexture(caveOrigin, rotation, playerScale);
 
             caveWalkFlareUp.Load(content, "Player Textures/CaveWalk/Up", 30, 30, 140, 144);
             caveWalkFlareUpRight.Load(content, "Player Textures/CaveWalk/UpRight", 30, 30, 140, 144);
@@ -417,13 +417,13 @@ namespace AcidRain
 
             // Load in the animated sprites for the player standing
             #region CAVE STAND
-            caveStandDownLeft = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveStandUpLeft = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveStandUp = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveStandRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveStandDown = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveStandUpRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
-            caveStandDownRight = new AnimatedTexture(caveOrigin, backwardsOffset, playerScale);
+            caveStandDownLeft = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveStandUpLeft = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveStandUp = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveStandRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveStandDown = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveStandUpRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
+            caveStandDownRight = new AnimatedTexture(caveOrigin, rotation, playerScale);
 
             // Cave standing poses follow the same 1, 1 idle pattern, with the cave frame size.
             caveStandUp.Load(content, "Player Textures/CaveStand/Up", 1, 1, 140, 144);
@@ -438,15 +438,15 @@ namespace AcidRain
             // Flashlight (BINOCS) looking around in Cave
             // FORWARDS
             #region BINOCS FORWARDS
-            binocLookDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            binocLookDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
             // The binocular sets go back to Origin and 180 by 180 even though the comment above
             // ties them to the cave, so they don't share the cave frame size.
-            binocLookUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            binocLookUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookUp = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookDown = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             binocLookUp.Load(content, "Player Textures/BinocLook/Up", 9, 20, 180, 180);
             binocLookUpRight.Load(content, "Player Textures/BinocLook/UpRight", 9, 20, 180, 180);
@@ -460,15 +460,15 @@ namespace AcidRain
             // Flashlight (BINOCS) looking around in Cave
             // REVERSE
             #region BINOCS REVERSE
-            binocLookReverseDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            binocLookReverseDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
             // The reverse sets mirror the forward sets above with the same 9, 20 values. Keep both
             // sets equal when editing.
-            binocLookReverseUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookReverseUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookReverseDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookReverseDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookReverseUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            binocLookReverseRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            binocLookReverseUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookReverseUp = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookReverseDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookReverseDown = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookReverseUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            binocLookReverseRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             binocLookReverseUp.Load(content, "Player Textures/BinocLook/UpReverse", 9, 20, 180, 180);
             binocLookReverseUpRight.Load(content, "Player Textures/BinocLook/UpRightReverse", 9, 20, 180, 180);
@@ -482,13 +482,13 @@ namespace AcidRain
             // CellPhone showing line - TUTORIAL
             // FORWARDS
             #region CELL FORWARDS
-            cellPhoneDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            cellPhoneDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneUp = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneDown = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             cellPhoneUp.Load(content, "Player Textures/CellPhone/Up", 9, 20, 180, 180);
             cellPhoneUpRight.Load(content, "Player Textures/CellPhone/UpRight", 9, 20, 180, 180);
@@ -502,15 +502,15 @@ namespace AcidRain
             // CellPhone showing line - TUTORIAL
             // REVERSE
             #region CELL REVERSE
-            cellPhoneReverseDownLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            cellPhoneReverseDownLeft = new AnimatedTexture(Origin, rotation, playerScale);
             // Same pairing as the binocular sets: the reverse cell phone sets must keep the
             // forward sets' arguments.
-            cellPhoneReverseUpLeft = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneReverseUp = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneReverseDownRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneReverseDown = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneReverseUpRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
-            cellPhoneReverseRight = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            cellPhoneReverseUpLeft = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneReverseUp = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneReverseDownRight = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneReverseDown = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneReverseUpRight = new AnimatedTexture(Origin, rotation, playerScale);
+            cellPhoneReverseRight = new AnimatedTexture(Origin, rotation, playerScale);
 
             cellPhoneReverseUp.Load(content, "Player Textures/CellPhone/UpReverse", 9, 20, 180, 180);
             cellPhoneReverseUpRight.Load(content, "Player Textures/CellPhone/UpRightReverse", 9, 20, 180, 180);
@@ -523,10 +523,10 @@ namespace AcidRain
 
             //-----------------
             // Players Death
-            playerDeath = new AnimatedTexture(deathOrigin, backwardsOffset, playerScale);
+            playerDeath = new AnimatedTexture(deathOrigin, rotation, playerScale);
             //-----------------
             // Players Sleep for Intro Scene
-            playerSleep = new AnimatedTexture(Origin, backwardsOffset, playerScale);
+            playerSleep = new AnimatedTexture(Origin, rotation, playerScale);
 
             // The death sheet is the only one at 140 by 234, and deathOrigin is its centre. Both
             // must change together.
