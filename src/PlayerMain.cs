@@ -411,9 +411,9 @@ namespace AcidRain
             caveFlareOn = true;
             LightBeamBugCollide = false;
 
-            // Frames are drawn at their own size (180 by 180). GameplayScreen.cs:670 puts the tent
-            // exit PlayerRect.Height - 130 above the tent's bottom edge, which is inside the tent
-            // for a frame-sized PlayerRect and outside it at half scale.
+            // Frames are drawn at their own size (180 by 180). GameplayScreen.CheckGameState puts
+            // the tent exit PlayerRect.Height - 130 above the tent's bottom edge, which is inside
+            // the tent for a frame-sized PlayerRect and outside it at half scale.
             playerScale = 1.0f;
             // The running speed, the same as the helicopter's usual top speed.
             maxPlayerSpeed = 6f;
