@@ -227,7 +227,7 @@ namespace AcidRain
                 vaseScale = 1;
                 double seconds = gameTime.TotalGameTime.TotalSeconds;
                 // Sin + 1 gives 0..2, so the scale pulses between 1.0 and 1.1 about once a second.
-                float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                float pulse = (float)Math.Sin(seconds * 6) + 1;
                 vaseScale += pulse * 0.05f;
             }
             else if (Player.PlayerHealth < 30)
@@ -258,7 +258,7 @@ namespace AcidRain
                 ankhScale = 1;
 
                 double seconds = gameTime.TotalGameTime.TotalSeconds;
-                float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                float pulse = (float)Math.Sin(seconds * 6) + 1;
                 ankhScale += pulse * 0.05f;
                 Rescues = StaticGameVariables.NumOfRescuesTotal;
             }
@@ -330,7 +330,7 @@ namespace AcidRain
                     actor.ankhScale = 1;
 
                     double seconds = gameTime.TotalGameTime.TotalSeconds;
-                    float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                    float pulse = (float)Math.Sin(seconds * 6) + 1;
                     actor.ankhScale += pulse * 0.05f;
                 }
 
@@ -362,7 +362,7 @@ namespace AcidRain
                     actor.bloodSplotchScale = 0.5f;
 
                     double seconds = gameTime.TotalGameTime.TotalSeconds;
-                    float pulse = ((float)Math.Sin(seconds * 6) + 1) / 1;
+                    float pulse = (float)Math.Sin(seconds * 6) + 1;
                     actor.bloodSplotchScale += pulse * 0.1f;
                     actor.actorInDistress = true;
                     if (actor.bloodSplotchScale < 0.5f)
@@ -515,38 +515,22 @@ namespace AcidRain
 
         void UpdateFlarefire(Vector2 flareFirePos)
         {
-            Vector2 startPos = Vector2.Zero;
-
-            startPos.X = flareFirePos.X;
-            startPos.Y = flareFirePos.Y;
-            flareFire.AddParticles(startPos);
+            flareFire.AddParticles(flareFirePos);
         }
 
         void UpdateMilkSmoke(Vector2 milkSmokePos)
         {
-            Vector2 startPos = Vector2.Zero;
-
-            startPos.X = milkSmokePos.X;
-            startPos.Y = milkSmokePos.Y;
-            milkSmoke.AddParticles(startPos);
+            milkSmoke.AddParticles(milkSmokePos);
         }
 
         void UpdateActorAnkhDeath(Vector2 actorAnkhPos)
         {
-            Vector2 startPos = Vector2.Zero;
-
-            startPos.X = actorAnkhPos.X;
-            startPos.Y = actorAnkhPos.Y;
-            actorAnkhDeath.AddFactor3DParticles(startPos, 3);
+            actorAnkhDeath.AddFactor3DParticles(actorAnkhPos, 3);
         }
 
         void UpdateActorDeath(Vector2 actorDeathPos)
         {
-            Vector2 startPos = Vector2.Zero;
-
-            startPos.X = actorDeathPos.X;
-            startPos.Y = actorDeathPos.Y;
-            actorDeath.AddFactor3DParticles(startPos, 3);
+            actorDeath.AddFactor3DParticles(actorDeathPos, 3);
         }
 
         #endregion
