@@ -1012,71 +1012,41 @@ namespace AcidRain
             // heading of pi/2 gives (-1, 0).
             particleDirection = new Vector2((float)(-Math.Sin(particleHeading)), (float)(Math.Cos(particleHeading)));
 
-            // The position is copied into a new Vector2. Vector2 is a value type, so the generator
-            // gets its own copy either way.
-            Vector2 newLightBlastPos = Vector2.Zero;
-            newLightBlastPos.X = lightBlastPos.X;
-            newLightBlastPos.Y = lightBlastPos.Y;
-            
-            lightBlast.AddParticlesDirection(newLightBlastPos, particleDirection);
+            lightBlast.AddParticlesDirection(lightBlastPos, particleDirection);
         }
 
         public void UpdateRoachExplosion(Vector2 explosionPos)
         {
-            Vector2 newExplosionPos = Vector2.Zero;
-            newExplosionPos.X = explosionPos.X;
-            newExplosionPos.Y = explosionPos.Y;
-
-            roachExplode.AddParticles(newExplosionPos);
+            roachExplode.AddParticles(explosionPos);
         }
 
         public void UpdateRoachGoreSplash(Vector2 explosionPos)
         {
-            Vector2 newExplosionPos = Vector2.Zero;
-            newExplosionPos.X = explosionPos.X;
-            newExplosionPos.Y = explosionPos.Y;
-
-            roachGoreSpray.AddParticles(newExplosionPos);
+            roachGoreSpray.AddParticles(explosionPos);
         }
 
         public void UpdateSpiderExplosion(Vector2 explosionPos)
         {
-            Vector2 newExplosionPos = Vector2.Zero;
-            newExplosionPos.X = explosionPos.X;
-            newExplosionPos.Y = explosionPos.Y;
-
-            spiderExplode.AddParticles(newExplosionPos);
+            spiderExplode.AddParticles(explosionPos);
         }
 
         public void UpdateSpiderGoreSplash(Vector2 explosionPos)
         {
-            Vector2 newExplosionPos = Vector2.Zero;
-            newExplosionPos.X = explosionPos.X;
-            newExplosionPos.Y = explosionPos.Y;
-
-            spiderGoreSpray.AddParticles(newExplosionPos);
+            spiderGoreSpray.AddParticles(explosionPos);
         }
 
         public void UpdateRoachNestExplosion(Vector2 enemyNestPos)
         {
-            Vector2 newEnemyNestPos = Vector2.Zero;
-            newEnemyNestPos.X = enemyNestPos.X;
-            newEnemyNestPos.Y = enemyNestPos.Y;
-            
             // Nest rocks and egg parts use the 3D-factor emitter with a factor of 2, while the
             // ground and spray layers use the plain emitter at the same point.
-            roachNestRocks.AddFactor3DParticles(newEnemyNestPos, 2);
-            roachNestGround.AddParticles(newEnemyNestPos);
+            roachNestRocks.AddFactor3DParticles(enemyNestPos, 2);
+            roachNestGround.AddParticles(enemyNestPos);
         }
 
         public void UpdateSpiderNestExplosion(Vector2 enemyNestPos)
         {
-            Vector2 newEnemyNestPos = Vector2.Zero;
-            newEnemyNestPos.X = enemyNestPos.X;
-            newEnemyNestPos.Y = enemyNestPos.Y;
-
-            spiderNestEggPart.AddFactor3DParticles(newEnemyNestPos, 2);
-            spiderNestEggSpray.AddParticles(newEnemyNestPos);
+            spiderNestEggPart.AddFactor3DParticles(enemyNestPos, 2);
+            spiderNestEggSpray.AddParticles(enemyNestPos);
         }
         #endregion
     }

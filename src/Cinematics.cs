@@ -481,12 +481,7 @@ namespace AcidRain
         /// </summary>
         public void UpdateScreenSmoke(Vector2 smokePos)
         {
-            Vector2 puffPos = Vector2.Zero;
-
-            puffPos.X = smokePos.X;
-            puffPos.Y = smokePos.Y;
-
-            gameScreenSmoke.AddParticles(puffPos);
+            gameScreenSmoke.AddParticles(smokePos);
         }
     }
 }

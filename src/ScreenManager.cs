@@ -512,18 +512,12 @@ namespace AcidRain
 
         public void UpdateScreenSmoke(Vector2 smokePos)
         {
-            Vector2 smokeDisplace = Vector2.Zero;
-            smokeDisplace.X = smokePos.X;
-            smokeDisplace.Y = smokePos.Y;
-            fullScreenSmoke.AddParticles(smokeDisplace);
+            fullScreenSmoke.AddParticles(smokePos);
         }
 
         private void UpdateIconRemove(Vector2 iconRemovePos)
         {
-            Vector2 particlePos = Vector2.Zero;
-            particlePos.X = iconRemovePos.X;
-            particlePos.Y = iconRemovePos.Y;
-            iconRemoveParticles.AddFactor3DParticles(particlePos, 3);
+            iconRemoveParticles.AddFactor3DParticles(iconRemovePos, 3);
         }
 
         #endregion

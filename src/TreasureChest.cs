@@ -951,11 +951,7 @@ namespace AcidRain
 
         public void PixieDustParticles(Vector2 pixieDustPos)
         {
-            Vector2 position = Vector2.Zero;
-            position.X = pixieDustPos.X;
-            position.Y = pixieDustPos.Y;
-
-            PixieDust.AddParticles(position);
+            PixieDust.AddParticles(pixieDustPos);
         }
 
 
